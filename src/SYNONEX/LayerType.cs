@@ -1,0 +1,8 @@
+namespace SYNONEX
+{
+    public enum LayerType
+    {
+        tilelayer,
+        objectgroup
+    }
+}

@@ -1,0 +1,7 @@
+namespace SYNONEX
+{
+    public enum Orientation
+    {
+        orthogonal
+    }
+}

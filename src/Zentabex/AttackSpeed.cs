@@ -1,0 +1,11 @@
+namespace Zentabex
+{
+    public enum AttackSpeed
+    {
+        veryfast,
+        fast,
+        normal,
+        slow,
+        veryslow
+    }
+}

@@ -1,0 +1,11 @@
+namespace Zentabex
+{
+    public enum ControlType
+    {
+        swipe,
+        swipe1,
+        swipe2,
+        dpad,
+        fourswipe
+    }
+}

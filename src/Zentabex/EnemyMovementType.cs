@@ -1,0 +1,8 @@
+namespace Zentabex
+{
+    public enum EnemyMovementType
+    {
+        stay,
+        chase
+    }
+}

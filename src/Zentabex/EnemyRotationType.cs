@@ -1,0 +1,8 @@
+namespace Zentabex
+{
+    public enum EnemyRotationType
+    {
+        none,
+        toPlayer
+    }
+}

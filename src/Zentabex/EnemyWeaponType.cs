@@ -1,0 +1,12 @@
+namespace Zentabex
+{
+    public enum EnemyWeaponType
+    {
+        none,
+        fist,
+        spear,
+        bow,
+        firebreath,
+        longsword
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zentabex
+{
+    public enum ItemQuality
+    {
+        normal,
+        rare,
+        unique
+    }
+}

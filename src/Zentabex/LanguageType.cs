@@ -1,0 +1,10 @@
+namespace Zentabex
+{
+    public enum LanguageType
+    {
+        english,
+        korean,
+        japanese,
+        chinese
+    }
+}

@@ -1,0 +1,36 @@
+namespace Zentabex
+{
+    /// <summary>
+    /// The grid of one stage: terrain codes (8 or less is walkable ground), object codes
+    /// (MapObjectType values) and the walkability that path finding reads.
+    /// </summary>
+    public class Map
+    {
+        public static int sectorHeight = 10;
+
+        public int width;
+        public int height;
+        public int[,] terrain;
+        public int[,] objects;
+        public bool[,] walkable;
+
+        public Map(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            this.terrain = new int[width, height];
+            this.objects = new int[width, height];
+            this.walkable = new bool[width, height];
+        }
+
+        public void SetObjectData(MapNode mapNode, MapObjectType objectType)
+        {
+            objects[mapNode.x, mapNode.y] = (int)objectType;
+        }
+
+        public void UpdateGridValues(MapNode mapNode)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Zentabex
+{
+    public class ObjectPool : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zentabex
+{
+    public enum PlaySceneState
+    {
+        home,
+        pause,
+        craft,
+        item
+    }
+}

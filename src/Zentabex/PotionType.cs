@@ -1,0 +1,7 @@
+namespace Zentabex
+{
+    public enum PotionType
+    {
+        hp
+    }
+}

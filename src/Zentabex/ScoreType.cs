@@ -1,0 +1,12 @@
+namespace Zentabex
+{
+    public enum ScoreType
+    {
+        kill,
+        combo,
+        coin,
+        craft,
+        shrine,
+        quest
+    }
+}

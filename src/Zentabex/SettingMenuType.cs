@@ -1,0 +1,11 @@
+namespace Zentabex
+{
+    public enum SettingMenuType
+    {
+        None,
+        Main,
+        Language,
+        Control,
+        Credit
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zentabex
+{
+    public enum SlotType
+    {
+        EquipmentSlot,
+        MaterialSlot,
+        InstantSlot
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zentabex
+{
+    public enum StageType
+    {
+        tutorial,
+        town,
+        normal,
+        boss
+    }
+}

@@ -1,0 +1,16 @@
+namespace Zentabex
+{
+    public enum ThingType
+    {
+        none,
+        trap,
+        chest,
+        weapon,
+        tree,
+        rock,
+        sign,
+        shrine,
+        npc,
+        door
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zentabex
+{
+    public enum ToolType
+    {
+        hand,
+        axe,
+        pickaxe
+    }
+}

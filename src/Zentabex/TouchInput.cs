@@ -1,0 +1,11 @@
+namespace Zentabex
+{
+    public enum TouchInput
+    {
+        SwipeUp,
+        SwipeRight,
+        SwipeDown,
+        SwipeLeft,
+        Tap
+    }
+}

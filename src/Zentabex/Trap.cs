@@ -1,0 +1,7 @@
+namespace Zentabex
+{
+    public class Trap : FieldThing
+    {
+        public float delay;
+    }
+}
