@@ -5,5 +5,10 @@ public static partial class Scenes
     public static void RegisterAll()
     {
         // The scene files (SplashScene.cs, MainScene.cs, PlayScene.cs) and Prefabs.cs register here.
+        RegisterSplash();
+        RegisterMain();
+        RegisterPrefabs();
+        RegisterPlay();
+        RegisterTestScreens();
     }
 }

@@ -650,8 +650,8 @@ public class PlayManager : MonoBehaviour
         isGamePlaying = false;
 
         isPaused = true;
-        // Time is frozen here; ResumeGame does not restore timeScale or isPaused, and GiveUpGame
-        // sets timeScale back to 1 before leaving.
+        // Time is frozen here; ResumeGame restores it, and GiveUpGame sets timeScale back to 1
+        // before leaving.
         Time.timeScale = 0;
 
         pum.topPanelAnimator.SetTrigger("slideout");
@@ -663,6 +663,9 @@ public class PlayManager : MonoBehaviour
     public void ResumeGame()
     {
         playSceneState = PlaySceneState.home;
+        isPaused = false;
+        isGamePlaying = true;
+        Time.timeScale = 1;
         pum.topPanelAnimator.SetTrigger("slidein");
         pum.bottomPanelAnimator.SetTrigger("slidein");
 

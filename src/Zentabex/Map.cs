@@ -28,9 +28,16 @@ namespace Zentabex
             objects[mapNode.x, mapNode.y] = (int)objectType;
         }
 
+        /// <summary>
+        /// A cell is walkable for path finding by the rule the player steps by: ground (terrain 8
+        /// or less) that is empty, standable, an item or a craft item.
+        /// </summary>
         public void UpdateGridValues(MapNode mapNode)
         {
-            throw new System.NotImplementedException();
+            int code = objects[mapNode.x, mapNode.y];
+            walkable[mapNode.x, mapNode.y] = terrain[mapNode.x, mapNode.y] < 9 &&
+                (code == (int)MapObjectType.empty || code == (int)MapObjectType.standable ||
+                code == (int)MapObjectType.item || code == (int)MapObjectType.craft);
         }
     }
 }

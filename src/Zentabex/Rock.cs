@@ -1,5 +1,12 @@
+using UnityEngine;
+using SYNONEX;
+
 namespace Zentabex
 {
+    /// <summary>
+    /// A rock broken with tools. Every hit takes its damage off health, and at 0 the rock drops
+    /// its contents and frees its cell.
+    /// </summary>
     public class Rock : FieldThing
     {
         public int health;
@@ -7,7 +14,26 @@ namespace Zentabex
 
         public void TakeDamage(int damage, Direction _direction, bool isKnockBack, string from)
         {
-            throw new System.NotImplementedException();
+            pm.pum.MakeCanvasMessageHud(this.gameObject.transform, damage.ToString(), Color.red, Vector3.zero);
+            health -= damage;
+
+            if (health <= 0)
+            {
+                // Null or empty contents spawn nothing.
+                if (contents != null && !contents.Equals(string.Empty))
+                {
+                    ObjectProperty op   = new ObjectProperty();
+                    op.objectId         = contents;
+                    pm.om.SpawnObject(this.mapNode, MapObjectType.item, op, -1, 1, false);
+                }
+
+                pm.om.RemoveObjectInDic(this.mapNode, this.gameObject.GetInstanceID());
+
+                pm.mm.map.SetObjectData(this.mapNode, MapObjectType.empty);
+                pm.mm.map.UpdateGridValues(this.mapNode);
+
+                Destroy(this.gameObject);
+            }
         }
     }
 }

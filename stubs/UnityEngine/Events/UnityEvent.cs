@@ -17,8 +17,18 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            // As in Unity, a listener that throws is logged and the others still run.
             foreach (UnityAction call in listeners.ToArray())
-                call();
+            {
+                try
+                {
+                    call();
+                }
+                catch (System.Exception e)
+                {
+                    EngineHost.Report(e);
+                }
+            }
         }
     }
 }

@@ -49,5 +49,13 @@ namespace UnityEngine.UI
         }
 
         public abstract void ModifyMesh(VertexHelper vh);
+
+        /// <summary>As in Unity, an enabled effect asks its graphic to rebuild the mesh.</summary>
+        protected virtual void OnEnable()
+        {
+            Graphic target = graphic;
+            if (target != null)
+                target.SetVerticesDirty();
+        }
     }
 }
