@@ -70,10 +70,21 @@ public class Host
                 return names.Count > 0 ? string.Join("\n", names) : "(no buttons can be clicked)";
             case "look":
                 return Look();
+            case "platform":
+                if (!Enum.TryParse(arg, out RuntimePlatform platform))
+                    return "unknown platform: " + arg + " (" + string.Join(", ", Enum.GetNames<RuntimePlatform>()) + ")";
+                Application.HostPlatform = platform;
+                return "";
+            case "focus":
+                if (arg != "on" && arg != "off")
+                    return "focus on|off";
+                EngineHost.ApplicationFocus(arg == "on");
+                Frames(2);
+                return "";
             case "quit":
                 return "bye";
             default:
-                return "unknown command: " + commandLine + " (wait S, key NAME, swipe up|down|left|right, tap, hold S, click NAME, buttons, look, quit)";
+                return "unknown command: " + commandLine + " (wait S, key NAME, swipe up|down|left|right, tap, hold S, click NAME, buttons, look, platform NAME, focus on|off, quit)";
         }
     }
 

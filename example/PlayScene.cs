@@ -19,6 +19,30 @@ public static partial class Scenes
     }
 }
 
+/// <summary>The dead panel's animator: the fall shows the revive offer, continue hides it, and game over or
+/// the final clear show the result instead.</summary>
+public class DeadPanelClip : MonoBehaviour
+{
+    public GameObject deadPanel;
+    public GameObject resultPanel;
+
+    void Fall()
+    {
+        deadPanel.SetActive(true);
+    }
+
+    void Continue()
+    {
+        deadPanel.SetActive(false);
+    }
+
+    void Result()
+    {
+        deadPanel.SetActive(false);
+        resultPanel.SetActive(true);
+    }
+}
+
 /// <summary>Builds the play scene (its own class, so its helpers do not meet the other scene files').</summary>
 static class PlayScene
 {
@@ -148,6 +172,97 @@ static class PlayScene
         LanguageComponent giveUpLabel = pum.giveUpOnPauseButton.gameObject.AddComponent<LanguageComponent>();
         giveUpLabel.target = Add<Text>("label", pum.giveUpOnPauseButton.transform);
         giveUpLabel.key = "ui_giveup";
+
+        BuildRunPanels(pum, ui);
+    }
+
+    static GameObject Hidden(string name, Transform parent)
+    {
+        GameObject go = Child(name, parent);
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>An animator whose show triggers show content and whose hide trigger hides it (PanelClip).</summary>
+    static Animator Clip(string name, Transform parent, GameObject content, string hide, params string[] show)
+    {
+        GameObject go = Child(name, parent);
+        go.AddComponent<PanelClip>().content = content;
+        Animator animator = go.AddComponent<Animator>();
+        foreach (string trigger in show)
+            animator.AddClipEvent(trigger, 0, "Show");
+        animator.AddClipEvent(hide, 0, "Hide");
+        return animator;
+    }
+
+    static Text Label(string key, Transform parent)
+    {
+        Text text = Add<Text>("label", parent);
+        LanguageComponent language = text.gameObject.AddComponent<LanguageComponent>();
+        language.target = text;
+        language.key = key;
+        return text;
+    }
+
+    /// <summary>A text drawn with an outline.</summary>
+    static Text Outlined(string name, Transform parent)
+    {
+        Text text = Add<Text>(name, parent);
+        text.gameObject.AddComponent<UnityEngine.UI.Extensions.NicerOutline>();
+        return text;
+    }
+
+    /// <summary>The top bar with the pause button, the counter, the dead panel (the revive offer) and the
+    /// result panel, each shown only by the game's animator triggers.</summary>
+    static void BuildRunPanels(PlayUIManager pum, Transform ui)
+    {
+        GameObject top = Hidden("topPanel", ui);
+        pum.topPanelAnimator = Clip("topPanelAnimator", ui, top, "slideout", "slidein", "show");
+        pum.pauseButton = MakeButton("pauseButton", top.transform, "ui_pause");
+
+        pum.counterPanel = Hidden("counterPanel", ui);
+        pum.counterPanelAnimator = Clip("counterPanelAnimator", ui, pum.counterPanel, "off", "on");
+        pum.counterGradation = Add<Image>("counterGradation", pum.counterPanel.transform);
+        pum.counterText = Outlined("counterText", pum.counterPanel.transform);
+        pum.subCounterText = Outlined("subCounterText", pum.counterPanel.transform);
+
+        DeadPanelClip panels = Child("deadPanelAnimator", ui).AddComponent<DeadPanelClip>();
+        panels.deadPanel = Hidden("deadPanel", ui);
+        panels.resultPanel = Hidden("resultPanel", ui);
+        pum.deadPanelAnimator = panels.gameObject.AddComponent<Animator>();
+        pum.deadPanelAnimator.AddClipEvent("fall", 0, "Fall");
+        pum.deadPanelAnimator.AddClipEvent("continue", 0, "Continue");
+        pum.deadPanelAnimator.AddClipEvent("gameover", 0, "Result");
+        pum.deadPanelAnimator.AddClipEvent("cleargame", 0, "Result");
+
+        Transform dead = panels.deadPanel.transform;
+        Label("ui_coin", dead);
+        pum.coinTextInDeadPanel = Add<Text>("coinTextInDeadPanel", dead);
+        pum.timerSlide = Add<Slider>("timerSlide", dead);
+        pum.reviveHeartContainer = Child("reviveHeartContainer", dead).transform;
+        pum.reviveHeartPrefab = Resources.Load<GameObject>("hud/ReviveHeart").transform;
+        pum.continueWithAdButton = MakeButton("continueWithAdButton", dead, "ui_revive");
+        pum.continueWithCoinButton = MakeButton("continueWithCoinButton", dead, "ui_revive");
+        pum.reviveCostText = Add<Text>("reviveCostText", pum.continueWithCoinButton.transform);
+        pum.gameOverButton = MakeButton("gameOverButton", dead, "ui_gameover");
+
+        Transform result = panels.resultPanel.transform;
+        Label("ui_result", result);
+        pum.resultLabel = Outlined("resultLabel", result);
+        Text Score(string key)
+        {
+            Label(key, result);
+            return Add<Text>(key.Substring(3) + "Score", result);
+        }
+        pum.killScore = Score("ui_kill");
+        pum.comboScore = Score("ui_combo");
+        pum.coinScore = Score("ui_coin");
+        pum.craftingScore = Score("ui_crafting");
+        pum.shrineScore = Score("ui_shrine");
+        pum.questScore = Score("ui_quest");
+        pum.totalScore = Score("ui_total");
+        pum.doubleCoinButton = MakeButton("doubleCoinButton", result, "ui_doublecoin");
+        pum.mainButton = MakeButton("mainButton", result, "ui_main");
     }
 
     /// <summary>A row asset showing an item's image, name and quantity.</summary>
@@ -212,6 +327,9 @@ static class PlayScene
         if (legend.Count > 0)
             lines.Add("legend: " + string.Join(", ", legend.Select(p => p.Key + " " + string.Join("/", p.Value))));
 
+        // the tutorial's hint animation, which has no text
+        if (pm.pum.helpAnimator.lastTrigger != null)
+            lines.Add("hint: " + pm.pum.helpAnimator.lastTrigger);
         lines.Add("slots: " + LookSlots(pm.prm.equipmentSlots, false) + " | " + LookSlots(pm.prm.materialSlots, true) + " | " + LookSlots(pm.prm.instantSlots, true));
         return string.Join("\n", lines);
     }

@@ -84,6 +84,8 @@ static class Prefabs
     {
         GameObject slashEffect = Effect("slashEffect");
         GameObject magicEffect = Effect("magicEffect");
+        magicEffect.AddComponent<CFX_ShurikenThreadFix>();
+        magicEffect.AddComponent<CFX_AutoRotate>().rotation = new Vector3(0f, 180f, 0f);
         foreach (string id in new[] { "zentabex", "marco" })
         {
             GameObject root = EngineHost.CreatePrefab(id);
@@ -155,17 +157,24 @@ static class Prefabs
         Hitbox(box.gameObject);
         box.startingHealth = 2;
         box.hudOffset = new Vector3(0f, 1.5f, 0f);
+        box.deathEffect = Effect("breakEffect").GetComponent<ParticleSystem>();
 
         Chest chest = MakeThing<Chest>("chest");
         // on the chest's own object, so the open clip's event reaches Chest.DestroyChest
         chest.animator = chest.gameObject.AddComponent<Animator>();
         chest.animator.AddClipEvent("open", 0.5f, "DestroyChest");
+        chest.deathEffect = Effect("openEffect").GetComponent<ParticleSystem>();
 
         MakeThing<Sign>("sign").hudOffset = new Vector3(0f, 2f, 0f);
         Shrine shrine = MakeThing<Shrine>("shrine");
         GameObject light = Part("light", shrine.gameObject);
         light.SetActive(false);
         shrine.light = light.AddComponent<Light>();
+        // the lit shrine's fire flickers
+        CampFireScript fire = light.AddComponent<CampFireScript>();
+        fire.light = shrine.light;
+        fire.minRange = 2f;
+        fire.maxRange = 3f;
         NPC npc = MakeThing<NPC>("npc");
         npc.message = "sc_npc_msg1";
         npc.hudOffset = new Vector3(0f, 2f, 0f);
@@ -293,11 +302,30 @@ static class Prefabs
             GameObject tombstone = EngineHost.CreatePrefab("tombstone" + i);
             tombstone.AddComponent<Tombstone>().tombstoneSound = "block";
             Body(tombstone);
+            // its drop clip plays on appearing and sounds as it lands
+            tombstone.AddComponent<DefaultClip>().trigger = "drop";
+            tombstone.AddComponent<Animator>().AddClipEvent("drop", 0.5f, "PlayTobmstoneSound");
             Finish("tombstone/" + i, tombstone);
         }
 
         GameObject statue = EngineHost.CreatePrefab("statue");
         Body(statue);
         Finish("statue", statue);
+
+        GameObject reviveHeart = EngineHost.CreatePrefab("ReviveHeart");
+        reviveHeart.AddComponent<ReviveHeart>().animator = reviveHeart.AddComponent<Animator>();
+        reviveHeart.AddComponent<Image>();
+        Finish("hud/ReviveHeart", reviveHeart);
+    }
+}
+
+/// <summary>Plays an animator's default clip (named by trigger) when the object appears, as Unity's entry state does.</summary>
+public class DefaultClip : MonoBehaviour
+{
+    public string trigger;
+
+    void Start()
+    {
+        GetComponent<Animator>().SetTrigger(trigger);
     }
 }

@@ -71,6 +71,26 @@ public class EnemyTests
     }
 
     [Fact]
+    public void Enemies_wait_out_the_players_death_and_think_again_after_a_revive()
+    {
+        Host host = SlimeHits(out Enemy slime);
+        WaitUntil(host, () => Pm().prm.isPlayerDead, 15f);
+        Assert.True(Pm().prm.isPlayerDead);
+        // the dead panel falls in
+        host.Run("wait 1");
+        // the source of the last hit, for the game-over text
+        Assert.Equal("Slime", Pm().lastHitFrom);
+
+        Assert.Equal("clicked continueWithAdButton", host.Run("click continueWithAdButton"));
+        // revived at once, but the slime thinks again only when the count of 3 ends
+        host.Run("wait 3.5");
+        Assert.Equal(6, Pm().prm.player.health);
+        host.Run("wait 1.5");
+        Assert.Equal(5, Pm().prm.player.health);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void Killed_enemy_leaves_its_drop_and_unlocks_its_bestiary_entry()
     {
         Host host = SlimeHits(out Enemy slime);
@@ -113,7 +133,7 @@ public class EnemyTests
         }
         host.Run("hold 0.3");
         host.Run("wait 0.3");
-        Assert.Empty(Pm().em.spawnedEnemyList.Where(e => e.mapNode.x == 2 && e.mapNode.y == 12));
+        Assert.DoesNotContain(Pm().em.spawnedEnemyList, e => e.mapNode.x == 2 && e.mapNode.y == 12);
         Assert.Contains(LanguageManager.Instance.GetTranslate("ui_combo_2"), host.Run("look"));
 
         // 3 s after the last kill the combo scores 2 x 2 x difficulty 1

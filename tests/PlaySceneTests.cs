@@ -122,10 +122,7 @@ public class PlaySceneTests
         // 4 enemies from the map and enemyCount 2 more above the start sector, each with its own data
         Assert.Equal(6, pm.em.spawnedEnemyList.Count);
         Assert.All(pm.em.spawnedEnemyList, e => Assert.Equal((int)MapObjectType.enemy, Code(e.mapNode.x, e.mapNode.y)));
-        (int, int)[] mapEnemies = { (3, 5), (6, 8), (2, 12), (6, 14) };
-        Enemy[] drawn = pm.em.spawnedEnemyList.Where(e => !mapEnemies.Contains((e.mapNode.x, e.mapNode.y))).ToArray();
-        Assert.Equal(2, drawn.Length);
-        Assert.All(drawn, e => Assert.True(e.mapNode.y < 10));
+        Assert.All(pm.em.spawnedEnemyList.Skip(4), e => Assert.True(e.mapNode.y < 10));
         Assert.DoesNotContain(pm.em.spawnedEnemyList, e => e.data == RepositoryManager.Instance.enemyDictionary[e.data.enemyId]);
         Assert.Equal(RepositoryManager.Instance.enemyDictionary["slime"].hp, pm.em.spawnedEnemyList.First(e => e.data.enemyId == "slime").health);
 

@@ -27,10 +27,10 @@ INSERT INTO item (itemId, itemType, itemQuality, itemOrder, itemName, itemImage,
     ('staff_long', 'weapon', 'normal', 20, 'Long Staff', 'item_staff_long', 3, 10, 30, 1, 'staff_long', 1, 0, 0, 0, 0, 0),
     ('staff_battle', 'weapon', 'normal', 21, 'Battle Staff', 'item_staff_battle', 4, 10, 35, 1, 'staff_battle', 1, 0, 0, 0, 0, 0),
     ('staff_war', 'weapon', 'rare', 22, 'War Staff', 'item_staff_war', 6, 10, 45, 1, 'staff_war', 1, 0, 0, 1, 0, 0),
-    ('wand_burnt', 'weapon', 'normal', 23, 'Burnt Wand', 'item_wand_burnt', 2, 10, 30, 1, 'wand_burnt', 1, 0, 0, 0, 0, 0),
-    ('wand_bone', 'weapon', 'rare', 24, 'Bone Wand', 'item_wand_bone', 4, 10, 40, 1, 'wand_bone', 1, 0, 0, 0, 0, 0),
-    ('wand_tomb', 'weapon', 'rare', 25, 'Tomb Wand', 'item_wand_tomb', 6, 10, 50, 1, 'wand_tomb', 1, 0, 0, 0, 0, 0),
-    ('wand_ghost', 'weapon', 'unique', 26, 'Ghost Wand', 'item_wand_ghost', 8, 10, 70, 1, 'wand_ghost', 1, 0, 0, 0, 0, 0);
+    ('wand_burnt', 'weapon', 'normal', 23, 'Burnt Wand', 'item_wand_burnt', 2, 10, 30, 1, 'wand_burnt', 1, 0, 0, 0, 0, 3),
+    ('wand_bone', 'weapon', 'rare', 24, 'Bone Wand', 'item_wand_bone', 4, 10, 40, 1, 'wand_bone', 1, 0, 0, 0, 0, 4),
+    ('wand_tomb', 'weapon', 'rare', 25, 'Tomb Wand', 'item_wand_tomb', 6, 10, 50, 1, 'wand_tomb', 1, 0, 0, 0, 0, 2),
+    ('wand_ghost', 'weapon', 'unique', 26, 'Ghost Wand', 'item_wand_ghost', 8, 10, 70, 1, 'wand_ghost', 1, 0, 0, 0, 0, 3);
 
 INSERT INTO item (itemId, itemType, itemQuality, itemOrder, itemName, itemImage, minDifficulty, maxDifficulty, price, maxLevel, subType) VALUES
     ('axe', 'tool', 'normal', 30, 'Axe', 'item_axe', 1, 10, 10, 3, 'axe'),

@@ -59,6 +59,7 @@ namespace Zentabex
         {
             weapon = new EnemyWeaponModel(data.weaponType, data.attack);
 
+            // a floating enemy hovers above its cell
             if (data.isFloating)
             {
                 body.localPosition = new Vector3(0f, 0.5f, 0f);
@@ -142,9 +143,9 @@ namespace Zentabex
         }
 
         /// <summary>
-        /// A player out of sight (cells apart, across and along) is ignored. Otherwise a toPlayer
-        /// enemy first turns to the player, which takes the turn; then it attacks when the player
-        /// is in reach, or a chasing enemy steps toward the player.
+        /// A player farther than sight (cells across plus cells along) is ignored. Otherwise a
+        /// toPlayer enemy first turns to the player, which takes the turn; then it attacks when the
+        /// player is in reach, or a chasing enemy steps toward the player.
         /// </summary>
         private void Think()
         {
@@ -268,8 +269,9 @@ namespace Zentabex
 
         #region Attack
         /// <summary>
-        /// The weapon's range turned to the enemy's facing, as the player's attack grid is. Other
-        /// enemies' cells are never in it; a single-hit weapon stops at the player or a thing.
+        /// The weapon's range turned to the enemy's facing, as the player's attack grid is. Walls
+        /// stop it and other enemies' cells are never in it; a single-hit weapon also stops at the
+        /// player or a thing.
         /// </summary>
         private List<MapNode> GetAttackGrid()
         {
@@ -296,6 +298,11 @@ namespace Zentabex
                 if (cell.x < 0 || map.width <= cell.x || cell.y < 0 || map.height <= cell.y)
                 {
                     continue;
+                }
+
+                if (map.terrain[cell.x, cell.y] > 8)
+                {
+                    break;
                 }
 
                 int code = map.objects[cell.x, cell.y];

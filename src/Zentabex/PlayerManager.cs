@@ -482,9 +482,19 @@ namespace Zentabex
         }
         #endregion
 
+        /// <summary>
+        /// The revive: back at starting health with the death ring shown. A second death reads
+        /// isPlayerRevived and ends the run.
+        /// </summary>
         public void ContinueGame()
         {
-            throw new System.NotImplementedException();
+            GameManager.Instance.isPlayerRevived = true;
+            isPlayerDead = false;
+            player.dead = false;
+            player.health = player.startingHealth;
+            pm.pum.UpdateHealthUI();
+            player.deathRing.gameObject.SetActive(true);
+            SetAttackGridActive(true);
         }
     }
 }

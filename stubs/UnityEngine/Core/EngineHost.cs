@@ -123,6 +123,13 @@ namespace UnityEngine
             for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-3); n > 0; n--) Frame();
         }
 
+        /// <summary>Sends OnApplicationFocus(hasFocus) to the enabled behaviours, as the player does when the app gains or loses focus.</summary>
+        public static void ApplicationFocus(bool hasFocus)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.onEnabledCalled && !mb.destroyed) Call(mb, "OnApplicationFocus", typeof(bool), hasFocus);
+        }
+
         /// <summary>Destroys every scene object (DontDestroyOnLoad too, without messages) and clears time and queues.
         /// Registered scenes, prefabs and the Resources registry stay.</summary>
         public static void Reset()
