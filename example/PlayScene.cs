@@ -20,26 +20,30 @@ public static partial class Scenes
 }
 
 /// <summary>The dead panel's animator: the fall shows the revive offer, continue hides it, and game over or
-/// the final clear show the result instead.</summary>
+/// the final clear show the result instead. Both cover the top bar, as their full-screen images do.</summary>
 public class DeadPanelClip : MonoBehaviour
 {
     public GameObject deadPanel;
     public GameObject resultPanel;
+    public GameObject covered;
 
     void Fall()
     {
         deadPanel.SetActive(true);
+        covered.SetActive(false);
     }
 
     void Continue()
     {
         deadPanel.SetActive(false);
+        covered.SetActive(true);
     }
 
     void Result()
     {
         deadPanel.SetActive(false);
         resultPanel.SetActive(true);
+        covered.SetActive(false);
     }
 }
 
@@ -229,6 +233,7 @@ static class PlayScene
         DeadPanelClip panels = Child("deadPanelAnimator", ui).AddComponent<DeadPanelClip>();
         panels.deadPanel = Hidden("deadPanel", ui);
         panels.resultPanel = Hidden("resultPanel", ui);
+        panels.covered = top;
         pum.deadPanelAnimator = panels.gameObject.AddComponent<Animator>();
         pum.deadPanelAnimator.AddClipEvent("fall", 0, "Fall");
         pum.deadPanelAnimator.AddClipEvent("continue", 0, "Continue");

@@ -48,7 +48,7 @@ public class PlayerActionTests
     }
 
     /// <summary>Arrow keys along a shortest path over empty cells until goal holds (the goal cell may
-    /// hold anything walkable), out of the enemies' sight where there is such a way.</summary>
+    /// hold anything walkable), out of the enemies' sight where there is such a way, else over items.</summary>
     static void WalkTo(Host host, Func<int, int, bool> goal)
     {
         for (int step = 0; step < 80; step++)
@@ -56,7 +56,7 @@ public class PlayerActionTests
             MapNode start = Player().mapNode;
             if (goal(start.x, start.y))
                 return;
-            Direction? d = FirstStep(goal, true) ?? FirstStep(goal, false);
+            Direction? d = FirstStep(goal, true, false) ?? FirstStep(goal, false, false) ?? FirstStep(goal, false, true);
             Assert.True(d != null, "no way there from " + start.x + "," + start.y);
             host.Run("key " + keys[d.Value]);
             host.Run("wait 0.3");
@@ -64,7 +64,7 @@ public class PlayerActionTests
         Assert.Fail("did not arrive");
     }
 
-    static Direction? FirstStep(Func<int, int, bool> goal, bool unseen)
+    static Direction? FirstStep(Func<int, int, bool> goal, bool unseen, bool overItems)
     {
         Map map = Pm().mm.map;
         MapNode start = Player().mapNode;
@@ -78,7 +78,8 @@ public class PlayerActionTests
                 if (next.x < 0 || next.y < 0 || next.x >= map.width || next.y >= map.height || from.ContainsKey(next) || map.terrain[next.x, next.y] > 8)
                     continue;
                 bool isGoal = goal(next.x, next.y);
-                if (!isGoal && (map.objects[next.x, next.y] != (int)MapObjectType.empty || unseen && Watched(next.x, next.y, 0)))
+                int code = map.objects[next.x, next.y];
+                if (!isGoal && (code != (int)MapObjectType.empty && !(overItems && code == (int)MapObjectType.item) || unseen && Watched(next.x, next.y, 0)))
                     continue;
                 from[next] = cell;
                 if (isGoal)
@@ -266,7 +267,7 @@ public class PlayerActionTests
     }
 
     [Fact]
-    public void In_town_a_potion_stacks_a_sword_swaps_out_the_dagger_and_a_locked_slot_refuses_it()
+    public void In_town_a_potion_stacks_a_sword_swaps_out_the_dagger_a_locked_slot_refuses_it_and_a_bomb_hurts()
     {
         Host host = Run(adCoins: true);
         WalkTo(host, (x, y) => y == 0);
@@ -294,33 +295,37 @@ public class PlayerActionTests
         Assert.Equal((1, 4), (Player().mapNode.x, Player().mapNode.y));
         Assert.Equal("broadsword", prm.weaponSlot.itemId);
         Assert.Single(ThingsAt<FieldItem>(1, 4));
+
+        // no enemies in town: a bomb at the player's feet is all that hurts
+        int health = Player().health;
+        host.Run("click InstantSlot1");
+        host.Run("wait 2.1");
+        Assert.Equal(health - 3, Player().health);
         Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
-    public void A_bomb_blows_up_the_box_the_mushroom_and_hurts_the_player_and_a_potion_heals()
+    public void A_potion_heals_and_a_bomb_blows_up_the_box_and_the_mushroom_beside_it()
     {
-        Host host = Run();
-        // the box in the corner, beside the mushroom that stays put
+        // the leather armor's hp is not filled at the start
+        Host host = Run("marco");
+        Assert.Equal((4, 6), (Player().health, Player().buffedHp));
+        host.Run("click InstantSlot0");
+        Assert.Equal(6, Player().health);
+        Assert.Equal(1, Pm().prm.instantSlots[0].quantity);
+
+        // the box in the corner, beside the mushroom that stays put; the player steps out of reach
         Enemy mushroom = EnemyAt(2, 12);
         WalkTo(host, 1, 11);
-        Assert.Single(ThingsAt<Box>(1, 10));
-
-        int health = Player().health;
         host.Run("click InstantSlot1");
         Assert.Equal(1, Pm().prm.instantSlots[1].quantity);
-        host.Run("wait 1.5");
+        WalkTo(host, (x, y) => Math.Max(Math.Abs(x - 1), Math.Abs(y - 11)) > 1);
         Assert.Single(ThingsAt<Box>(1, 10));
-        host.Run("wait 0.6");
+        host.Run("wait 2");
 
         Assert.Empty(ThingsAt<Box>(1, 10));
         Assert.True(mushroom == null || mushroom.dead);
         Assert.Null(UnityEngine.Object.FindObjectOfType<Bomb>());
-        Assert.True(health - 3 == Player().health, "DIAG " + health + "->" + Player().health + " at " + Player().mapNode.x + "," + Player().mapNode.y + " " + string.Join(" ", Pm().em.spawnedEnemyList.Select(e => e.data.enemyId + "@" + e.mapNode.x + "," + e.mapNode.y + (e.dead ? "dead" : ""))));
-
-        host.Run("click InstantSlot0");
-        Assert.Equal(health - 1, Player().health);
-        Assert.Equal(1, Pm().prm.instantSlots[0].quantity);
         Assert.Empty(EngineHost.Errors);
     }
 }

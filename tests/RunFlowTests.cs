@@ -171,6 +171,7 @@ public class RunFlowTests
         Assert.True(Pm().prm.isPlayerDead);
         host.Run("wait 0.5");
         Assert.Contains("\n10\n", host.Run("look"));
+        Assert.DoesNotContain("pauseButton", host.Run("buttons"));
         Assert.Equal("clicked continueWithCoinButton", host.Run("click continueWithCoinButton"));
         Assert.Equal(1, ScoreManager.Instance.GetCoinBalance());
         Assert.False(Pm().prm.isPlayerDead);
