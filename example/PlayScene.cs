@@ -47,6 +47,25 @@ public class DeadPanelClip : MonoBehaviour
     }
 }
 
+/// <summary>The d-pad attack button's press: the button sets InputManager.isTouching while it is held down,
+/// as the scene's pointer events on it do; a click holds it for one frame.</summary>
+public class AttackButtonPress : MonoBehaviour
+{
+    public InputManager inputManager;
+
+    void Awake()
+    {
+        GetComponent<Button>().onClick.AddListener(() => StartCoroutine(Press()));
+    }
+
+    System.Collections.IEnumerator Press()
+    {
+        inputManager.isTouching = true;
+        yield return null;
+        inputManager.isTouching = false;
+    }
+}
+
 /// <summary>Builds the play scene (its own class, so its helpers do not meet the other scene files').</summary>
 static class PlayScene
 {
@@ -116,6 +135,7 @@ static class PlayScene
         im.arrowLeftButton = Add<Button>("arrowLeftButton", im.arrowButtonWrapper.transform);
         im.attackButtonWrappe = Child("attackButtonWrapper", ui.transform);
         im.attackButton = Add<Button>("attackButton", im.attackButtonWrappe.transform);
+        im.attackButton.gameObject.AddComponent<AttackButtonPress>().inputManager = im;
 
         PlayManager pm = play.AddComponent<PlayManager>();
         pm.sun = sun;

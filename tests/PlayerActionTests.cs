@@ -151,16 +151,27 @@ public class PlayerActionTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>Nothing left to hit on that cell: no live enemy, no box.</summary>
+    static bool Gone(int x, int y)
+    {
+        return !Pm().em.spawnedEnemyList.Any(e => e != null && !e.dead && e.mapNode.x == x && e.mapNode.y == y) && ThingsAt<Box>(x, y).Length == 0;
+    }
+
     [Fact]
-    public void A_bow_shot_flies_to_the_enemy_two_cells_ahead_and_the_hud_counts_down()
+    public void A_bow_shot_flies_to_what_stands_two_cells_ahead_and_the_hud_counts_down()
     {
         Host host = Run("marco");
-        Enemy mushroom = EnemyAt(2, 12);
+        Map map = Pm().mm.map;
         Assert.Equal("|||", Ammo());
-        WalkTo(host, 2, 9);
-        host.Run("key DownArrow");
+
+        // the mushroom that stays put, or a box, from a free cell two away, the cell between free
+        // and no other enemy watching; the last step turns the player to face it
+        (int x, int y, int dy, int tx, int ty) shot = new[] { (2, 10, 1, 2, 12), (2, 14, -1, 2, 12), (1, 12, -1, 1, 10), (7, 12, -1, 7, 10), (4, 8, 1, 4, 10) }
+            .First(c => new[] { -1, 0, 1 }.All(i => map.objects[c.Item1, c.Item2 + i * c.Item3] == (int)MapObjectType.empty && !Watched(c.Item1, c.Item2 + i * c.Item3, 0)));
+        WalkTo(host, shot.x, shot.y - shot.dy);
+        host.Run("key " + (shot.dy > 0 ? "DownArrow" : "UpArrow"));
         host.Run("wait 0.3");
-        Assert.Equal((2, 10, Direction.Down), (Player().mapNode.x, Player().mapNode.y, Player().direction));
+        Assert.Equal((shot.x, shot.y), (Player().mapNode.x, Player().mapNode.y));
 
         host.Run("hold 0.3");
         Projectile arrow = null;
@@ -169,12 +180,12 @@ public class PlayerActionTests
             host.Run("wait 0.02");
             arrow = UnityEngine.Object.FindObjectOfType<Projectile>();
         }
-        // the arrow starts on the free cell in front and reaches the mushroom in flight
+        // the arrow starts on the free cell in front and reaches the target in flight
         Assert.NotNull(arrow);
-        Assert.False(mushroom.dead);
+        Assert.False(Gone(shot.tx, shot.ty));
         host.Run("wait 0.5");
 
-        Assert.True(mushroom == null || mushroom.dead);
+        Assert.True(Gone(shot.tx, shot.ty));
         Assert.True(arrow == null);
         Assert.Equal(2, Player().remainProjectile);
         Assert.Equal("||.", Ammo());

@@ -138,7 +138,19 @@ namespace Zentabex
         {
             // initialize prng
             // seed + current stage number
-            prng = new System.Random((seed.ToString() + stageNumber.ToString()).GetHashCode());
+            prng = new System.Random(GetStableHash(seed.ToString() + stageNumber.ToString()));
+        }
+
+        // string.GetHashCode differs from process to process on .NET, so the same seed would give
+        // another layout after a restart; this hash stays the same.
+        private static int GetStableHash(string text)
+        {
+            int hash = 17;
+            foreach (char c in text)
+            {
+                hash = unchecked(hash * 31 + c);
+            }
+            return hash;
         }
 
         // scene loading methods
