@@ -206,9 +206,15 @@ public class FieldThingTests
     }
 
     [Fact]
-    public void In_the_town_a_sign_reads_the_npc_faces_the_player_and_talks_once_and_the_shrine_scores_once()
+    public void In_the_town_a_door_opens_a_sign_reads_the_npc_faces_the_player_and_talks_once_and_the_shrine_scores_once()
     {
         Host host = Town();
+        Door door = At<Door>(4, 7);
+        Use(host, 4, 8, "Up");
+        Assert.True(door.isOpen);
+        Assert.Equal((int)MapObjectType.standable, Pm().mm.map.objects[4, 7]);
+        Key(host, "Up");
+        Assert.Equal((4, 7), (Pm().prm.player.mapNode.x, Pm().prm.player.mapNode.y));
         Use(host, 3, 8, "Left");
         Sign sign = At<Sign>(2, 8);
         Assert.Equal(("Town", "Buy gear with coins, then go up to the next stage."), (sign.messageHUD.titleText.text, sign.messageHUD.messageText.text));

@@ -11,8 +11,16 @@ public class PlayerActionTests
 {
     static readonly Dictionary<Direction, string> keys = new Dictionary<Direction, string>
     {
-        [Direction.Up] = "UpArrow", [Direction.Right] = "RightArrow", [Direction.Down] = "DownArrow", [Direction.Left] = "LeftArrow"
+        [Direction.Up] = "key UpArrow", [Direction.Right] = "key RightArrow", [Direction.Down] = "key DownArrow", [Direction.Left] = "key LeftArrow"
     };
+
+    static readonly Dictionary<Direction, string> dpadButtons = new Dictionary<Direction, string>
+    {
+        [Direction.Up] = "click arrowUpButton", [Direction.Right] = "click arrowRightButton", [Direction.Down] = "click arrowDownButton", [Direction.Left] = "click arrowLeftButton"
+    };
+
+    /// <summary>How WalkTo steps: arrow keys, or the d-pad buttons in d-pad mode.</summary>
+    static Dictionary<Direction, string> moves = keys;
 
     static PlayManager Pm()
     {
@@ -58,7 +66,7 @@ public class PlayerActionTests
                 return;
             Direction? d = FirstStep(goal, true, false) ?? FirstStep(goal, false, false) ?? FirstStep(goal, false, true);
             Assert.True(d != null, "no way there from " + start.x + "," + start.y);
-            host.Run("key " + keys[d.Value]);
+            host.Run(moves[d.Value]);
             host.Run("wait 0.3");
         }
         Assert.Fail("did not arrive");
@@ -155,6 +163,37 @@ public class PlayerActionTests
     static bool Gone(int x, int y)
     {
         return !Pm().em.spawnedEnemyList.Any(e => e != null && !e.dead && e.mapNode.x == x && e.mapNode.y == y) && ThingsAt<Box>(x, y).Length == 0;
+    }
+
+    [Fact]
+    public void In_dpad_mode_the_attack_button_swings_the_dagger_at_the_enemy_faced()
+    {
+        Host host = TestGame.Boot();
+        host.Run("wait 3");
+        host.Run("click settingButton");
+        host.Run("click controlButton");
+        host.Run("click control_dpad");
+        host.Run("click settingBackButton");
+        TestGame.StartRun(host);
+        Enemy mushroom = EnemyAt(2, 12);
+        moves = dpadButtons;
+        try
+        {
+            WalkTo(host, 2, 11);
+        }
+        finally
+        {
+            moves = keys;
+        }
+        host.Run("click arrowDownButton");
+        host.Run("wait 0.3");
+
+        host.Run("click attackButton");
+        host.Run("wait 0.5");
+
+        Assert.True(mushroom == null || mushroom.dead);
+        Assert.Equal(19, Pm().prm.weaponSlot.durability);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
