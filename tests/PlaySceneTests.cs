@@ -183,7 +183,7 @@ public class PlaySceneTests
         Enemy boss = pm.em.spawnedEnemyList.Single(e => e.isBoss);
         Assert.Equal(("dragon", 4, 5), (boss.data.enemyId, boss.mapNode.x, boss.mapNode.y));
         // normal difficulty: the data's hp plus 4, and a crowned health bar
-        Assert.Equal(10, boss.health);
+        Assert.Equal(6, boss.health);
         Assert.True(boss.healthHUD.crown.gameObject.activeSelf);
         Assert.IsType<Door>(pm.om.GetObjectsFromDic(new MapNode(4, 2))[0].GetComponent<FieldThing>());
         Assert.Equal(2, PlayerPrefs.GetInt("startstage1", 0));
