@@ -160,8 +160,11 @@ public class EnemyTests
         Door gate = UnityEngine.Object.FindObjectOfType<Door>();
         Assert.False(gate.isOpen);
         Assert.Equal((int)MapObjectType.nonstandable, Pm().mm.map.objects[4, 2]);
+        // the player's bump (Player.Action calls Interaction) leaves the gate shut while the boss lives
+        gate.Interaction();
+        Assert.False(gate.isOpen);
 
-        // the boss (24 health) is far past the player's reach: the last blow comes straight in
+        // the boss stands behind its guards: the last blow comes straight in
         dragon.TakeDamage(100, Direction.Up, false, "Player");
         host.Run("wait 0.1");
 

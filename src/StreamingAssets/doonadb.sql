@@ -169,7 +169,7 @@ INSERT INTO enemy (enemyOrder, enemyId, enemyName, attack, defense, hp, exp, sig
     (3, 'goblin', 'Goblin', 2, 0, 4, 3, 4, 50, 'normal', 'chase', 'toPlayer', 'spear', 0, 1, 0, 1, 0),
     (4, 'skeleton_archer', 'Skeleton Archer', 2, 0, 3, 3, 5, 50, 'normal', 'stay', 'toPlayer', 'bow', 0, 1, 0, 1, 0),
     (5, 'knight', 'Knight', 1, 0, 3, 5, 4, 60, 'normal', 'chase', 'toPlayer', 'longsword', 0, 0, 1, 1, 1),
-    (6, 'dragon', 'Dragon', 1, 0, 2, 20, 6, 100, 'normal', 'stay', 'toPlayer', 'firebreath', 1, 0, 1, 1, 0);
+    (6, 'dragon', 'Dragon', 1, 0, 2, 20, 6, 100, 'normal', 'stay', 'toPlayer', 'firebreath', 1, 0, 0, 1, 0);
 
 -- field things; a box is broken with the weapon, so its type is weapon; event = stage event
 CREATE TABLE thing (thingId TEXT PRIMARY KEY, thingType TEXT, rewardRatio INTEGER);

@@ -24,6 +24,12 @@ namespace Zentabex
         #region Methods
         public void Interaction()
         {
+            // A boss stage's door is its gate: it opens when the boss falls (ObjectManager.OpenGate).
+            if (pm.currentStageData.stageType == StageType.boss && !pm.om.isGateOpened)
+            {
+                return;
+            }
+
             isOpen = !isOpen;
             SetDoorVisual();
 

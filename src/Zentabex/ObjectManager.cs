@@ -30,6 +30,9 @@ namespace Zentabex
         /// </summary>
         public Dictionary<int, Dictionary<int, List<GameObject>>> spawnedObjectDic = new Dictionary<int, Dictionary<int, List<GameObject>>>();
 
+        // set when the boss falls; until then a boss stage's gate stays shut to the player
+        public bool isGateOpened;
+
         /// <summary>
         /// Items and craft items take op.objectId as the item id; a durability of -1 is a new item
         /// at full durability. Things take op.objectId as the thing id. A box, chest, tree or rock
@@ -195,6 +198,7 @@ namespace Zentabex
         /// </summary>
         public void OpenGate()
         {
+            isGateOpened = true;
             foreach (Dictionary<int, List<GameObject>> column in spawnedObjectDic.Values)
             {
                 foreach (List<GameObject> objects in column.Values)
