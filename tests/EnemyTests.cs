@@ -147,14 +147,7 @@ public class EnemyTests
     public void Boss_death_opens_the_gate_and_adds_ten_kill_score()
     {
         Host host = TestGame.Boot();
-        host.Run("wait 3");
-        // the boss stage entered before, so the stage panel offers it
-        RepositoryManager.Instance.SetStageHistory(2, 1);
-        GameManager.Instance.SetTutorialStatus(1);
-        host.Run("click StageButton");
-        host.Run("click stage_2");
-        host.Run("click startButton");
-        host.Run("wait 1.2");
+        TestGame.StartRun(host, 2);
 
         Enemy dragon = Pm().em.spawnedEnemyList.Single(e => e.isBoss);
         Door gate = UnityEngine.Object.FindObjectOfType<Door>();

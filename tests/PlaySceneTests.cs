@@ -170,13 +170,7 @@ public class PlaySceneTests
     public void The_boss_stage_builds_its_boss_and_keeps_the_start_stage()
     {
         Host host = TestGame.Boot();
-        host.Run("wait 3");
-        RepositoryManager.Instance.SetStageHistory(2, 1);
-        GameManager.Instance.SetTutorialStatus(1);
-        host.Run("click StageButton");
-        host.Run("click stage_2");
-        host.Run("click startButton");
-        host.Run("wait 1.2");
+        TestGame.StartRun(host, 2);
         PlayManager pm = Pm();
 
         Assert.Equal(StageType.boss, pm.currentStageData.stageType);

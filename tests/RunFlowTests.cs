@@ -115,13 +115,7 @@ public class RunFlowTests
     public void The_last_stage_clear_ends_the_run_with_statue_result_best_score_leaderboard_and_achievement()
     {
         Host host = TestGame.Boot();
-        host.Run("wait 3");
-        RepositoryManager.Instance.SetStageHistory(2, 1);
-        GameManager.Instance.SetTutorialStatus(1);
-        host.Run("click StageButton");
-        host.Run("click stage_2");
-        host.Run("click startButton");
-        host.Run("wait 1.2");
+        TestGame.StartRun(host, 2);
         // the boss and its guards are far past a starting player: their fights are the enemies' tests
         foreach (Enemy enemy in Pm().em.spawnedEnemyList.ToList())
             enemy.TakeDamage(100, Direction.Up, false, "Player");
