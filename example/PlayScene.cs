@@ -176,6 +176,14 @@ static class PlayScene
         pum.junkItemButton = MakeButton("junkItemButton", pum.infoPanel.transform, "ui_junk");
         pum.slotLockButton = Add<Button>("slotLockButton", pum.infoPanel.transform);
         pum.slotLockButtonImage = pum.slotLockButton.image;
+        Transform info = pum.infoPanel.transform;
+        pum.infoImage = Add<Image>("infoImage", info);
+        pum.infoTitle = Add<Text>("infoTitle", info);
+        pum.infoType = Add<Text>("infoType", info);
+        pum.infoDesc = Add<Text>("infoDesc", info);
+        pum.infoQuantity = Add<Text>("infoQuantity", info);
+        pum.infoLevelPanel = Child("infoLevelPanel", info).transform;
+        pum.infoLevelText = Add<Text>("infoLevelText", pum.infoLevelPanel);
 
         pum.adAndCoinWrapper = Child("adAndCoinWrapper", ui);
         pum.adAndCoinWrapper.SetActive(false);
@@ -236,13 +244,17 @@ static class PlayScene
         return text;
     }
 
-    /// <summary>The top bar with the pause button, the counter, the dead panel (the revive offer) and the
+    /// <summary>The top bar with the pause button, the bottom bar with the craft button, the counter, the dead panel (the revive offer) and the
     /// result panel, each shown only by the game's animator triggers.</summary>
     static void BuildRunPanels(PlayUIManager pum, Transform ui)
     {
         GameObject top = Hidden("topPanel", ui);
         pum.topPanelAnimator = Clip("topPanelAnimator", ui, top, "slideout", "slidein", "show");
         pum.pauseButton = MakeButton("pauseButton", top.transform, "ui_pause");
+        GameObject bottom = Hidden("bottomPanel", ui);
+        pum.bottomPanelAnimator = Clip("bottomPanelAnimator", ui, bottom, "slideout", "slidein", "show");
+        pum.craftPanelOpenButton = Add<Button>("craftPanelOpenButton", bottom.transform);
+        pum.craftPanelOpenButtonImage = pum.craftPanelOpenButton.image;
 
         pum.counterPanel = Hidden("counterPanel", ui);
         pum.counterPanelAnimator = Clip("counterPanelAnimator", ui, pum.counterPanel, "off", "on");
@@ -374,8 +386,7 @@ static class PlayScene
             }
         }
 
-        List<GameObject> objects = pm.om.GetObjectsFromDic(new MapNode(x, y));
-        GameObject shown = objects == null ? null : objects.FirstOrDefault(o => o != null);
+        GameObject shown = pm.om.GetObjectsFromDic(new MapNode(x, y)).FirstOrDefault(o => o != null);
         if (shown != null)
         {
             FieldItem item = shown.GetComponent<FieldItem>();

@@ -176,7 +176,6 @@ static class Prefabs
         fire.minRange = 2f;
         fire.maxRange = 3f;
         NPC npc = MakeThing<NPC>("npc");
-        npc.message = "sc_npc_msg1";
         npc.hudOffset = new Vector3(0f, 2f, 0f);
         MakeThing<Door>("door").gameObject.tag = "Door";
         Hitbox(Resources.Load<GameObject>("thing/door"));

@@ -11,8 +11,12 @@ public static partial class Scenes
         EngineHost.RegisterScene("splash", () =>
         {
             Host.ExtraLook = null;
-            // a scene-placed string field holds "" (its inspector value), not null
-            new GameObject("GameManager").AddComponent<GameManager>().currentSeed = "";
+            // a scene-placed string field holds "" (its inspector value), not null; the start
+            // items are what every run gives (PlayManager: two potions, two bombs)
+            GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
+            gm.currentSeed = "";
+            gm.startPotionQuantity = 2;
+            gm.startBombQuantity = 2;
             new GameObject("PatchManager").AddComponent<PatchManager>();
             new GameObject("RepositoryManager").AddComponent<RepositoryManager>();
             new GameObject("SpriteManager").AddComponent<SpriteManager>();

@@ -697,6 +697,9 @@ public class PlayManager : MonoBehaviour
     {
         Debug.Log("PM.ClearGame()");
 
+        // A cleared run ends as a lost one does: it cannot be continued.
+        SaveManager.Instance.RemoveSave();
+
         int difficulty = (int)GameManager.Instance.GetGameDifficulty();
         // Difficulties 1 and 2 raise the history stored under stage 1 to 2 and 3; difficulty 3
         // only reports its achievement.
@@ -883,7 +886,7 @@ public class PlayManager : MonoBehaviour
                         else if (targetObject.GetComponent<NPC>() != null)
                         {
                             NPC npc = targetObject.GetComponent<NPC>();
-                            objectData.Add(new SaveObjectData(MapObjectType.nonstandable, entity.mapNode, entity.direction, fieldThing.thingId, npc.isInteracted, 0, 0, 0, string.Empty, string.Empty));
+                            objectData.Add(new SaveObjectData(MapObjectType.nonstandable, entity.mapNode, entity.direction, fieldThing.thingId, npc.isInteracted, 0, 0, 0, string.Empty, npc.message));
                         }
                         else if (targetObject.GetComponent<Door>() != null)
                         {

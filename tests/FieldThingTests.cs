@@ -20,8 +20,7 @@ public class FieldThingTests
 
     static T At<T>(int x, int y) where T : Component
     {
-        List<GameObject> objects = Pm().om.GetObjectsFromDic(new MapNode(x, y));
-        return objects == null ? null : objects.Where(o => o != null).Select(o => o.GetComponent<T>()).FirstOrDefault(t => t != null);
+        return Pm().om.GetObjectsFromDic(new MapNode(x, y)).Where(o => o != null).Select(o => o.GetComponent<T>()).FirstOrDefault(t => t != null);
     }
 
     /// <summary>A cell the walk may cross: open ground or an item, but no trap, stage event or craft item.</summary>
@@ -235,6 +234,17 @@ public class FieldThingTests
         int score = ScoreManager.Instance.GetScore();
         Key(host, "Right");
         Assert.Equal((30, score), (ScoreManager.Instance.scoreData.shrineScore, ScoreManager.Instance.GetScore()));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void A_tap_facing_the_shrine_only_turns_the_player()
+    {
+        Host host = Town();
+        Use(host, 6, 6, "Right");
+        host.Run("tap");
+        host.Run("wait 0.6");
+        Assert.Equal((6, 6, Direction.Right), (Player().mapNode.x, Player().mapNode.y, Player().direction));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -69,8 +69,7 @@ public class PlaySceneTests
                 if (next.x < 0 || next.y < 0 || next.x >= map.width || next.y >= map.height || from.ContainsKey(next) || !map.walkable[next.x, next.y])
                     continue;
                 // walkable is only refreshed by some moves, so the codes decide; traps hurt
-                List<GameObject> objects = pm.om.GetObjectsFromDic(new MapNode(next.x, next.y));
-                if (Code(next.x, next.y) == (int)MapObjectType.enemy || objects != null && objects.Any(o => o != null && o.GetComponent<Trap>() != null))
+                if (Code(next.x, next.y) == (int)MapObjectType.enemy || pm.om.GetObjectsFromDic(new MapNode(next.x, next.y)).Any(o => o != null && o.GetComponent<Trap>() != null))
                     continue;
                 from[next] = cell;
                 queue.Enqueue(next);
@@ -313,6 +312,28 @@ public class PlaySceneTests
         Assert.Equal("clicked arrowLeftButton", host.Run("click arrowLeftButton"));
         host.Run("wait 0.3");
         AssertAt(3, 19, Direction.Left);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void The_settings_swipe_steers_by_swipe_and_arrow_key()
+    {
+        Host host = TestGame.Boot();
+        host.Run("wait 3");
+        host.Run("click settingButton");
+        host.Run("click controlButton");
+        host.Run("click control_swipe1");
+        Assert.Equal(ControlType.swipe1, GameManager.Instance.GetControlTypeFromPref());
+        host.Run("click settingBackButton");
+        host.Run("click settingBackButton");
+        TestGame.StartRun(host);
+
+        host.Run("swipe left");
+        host.Run("wait 0.3");
+        AssertAt(3, 19, Direction.Left);
+        host.Run("key UpArrow");
+        host.Run("wait 0.3");
+        AssertAt(3, 18, Direction.Up);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -123,8 +123,7 @@ public class PlayerActionTests
 
     static T[] ThingsAt<T>(int x, int y) where T : Component
     {
-        List<GameObject> objects = Pm().om.GetObjectsFromDic(new MapNode(x, y));
-        return objects == null ? new T[0] : objects.Where(o => o != null).Select(o => o.GetComponent<T>()).Where(t => t != null).ToArray();
+        return Pm().om.GetObjectsFromDic(new MapNode(x, y)).Where(o => o != null).Select(o => o.GetComponent<T>()).Where(t => t != null).ToArray();
     }
 
     /// <summary>The ammunition on the capacity HUD: | a shot left, . a spent one.</summary>

@@ -50,7 +50,7 @@ public class RunFlowTests
                     bool isStart = next == (start.x, start.y);
                     if (next.x < 0 || next.y < 0 || next.x >= map.width || next.y >= map.height || from.ContainsKey(next)
                         || !isStart && (!map.walkable[next.x, next.y] || map.objects[next.x, next.y] == (int)MapObjectType.enemy
-                            || Pm().om.GetObjectsFromDic(new MapNode(next.x, next.y))?.Any(o => o != null && o.GetComponent<Trap>() != null) == true))
+                            || Pm().om.GetObjectsFromDic(new MapNode(next.x, next.y)).Any(o => o != null && o.GetComponent<Trap>() != null)))
                         continue;
                     from[next] = cell;
                     queue.Enqueue(next);
@@ -138,6 +138,29 @@ public class RunFlowTests
         Assert.Equal("clicked mainButton", host.Run("click mainButton"));
         host.Run("wait 1.2");
         Assert.Equal("main", EngineHost.ActiveSceneName);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void A_continued_run_cleared_leaves_no_save_to_continue()
+    {
+        Host host = TestGame.Boot();
+        TestGame.StartRun(host, 2);
+        host.Run("key Escape");
+        host.Run("click giveUpOnPauseButton");
+        host.Run("wait 1.2");
+        host.Run("click continueButton");
+        host.Run("wait 1.2");
+        foreach (Enemy enemy in Pm().em.spawnedEnemyList.ToList())
+            enemy.TakeDamage(100, Direction.Up, false, "Player");
+        host.Run("wait 0.1");
+
+        ClearStage(host);
+        Assert.True(Pm().isStageCleared);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "save.data")));
+        host.Run("click mainButton");
+        host.Run("wait 1.2");
+        Assert.Equal("no active button named continueButton", host.Run("click continueButton"));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -208,6 +208,7 @@ namespace Zentabex
             }
             // swipe mode
             else if (controlType == ControlType.swipe ||
+               controlType == ControlType.swipe1 ||
                controlType == ControlType.swipe2)
             {
                 // init direction

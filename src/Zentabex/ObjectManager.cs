@@ -102,6 +102,10 @@ namespace Zentabex
                     {
                         ((StageEvent)fieldThing).message = op.message;
                     }
+                    else if (fieldThing is NPC)
+                    {
+                        ((NPC)fieldThing).message = op.message;
+                    }
                 }
             }
 
@@ -144,7 +148,7 @@ namespace Zentabex
         }
 
         /// <summary>
-        /// The cell's own list, or null when nothing was ever spawned there.
+        /// The cell's own list, or an empty one when nothing was ever spawned there.
         /// </summary>
         public List<GameObject> GetObjectsFromDic(MapNode mapNode)
         {
@@ -152,16 +156,12 @@ namespace Zentabex
             {
                 return spawnedObjectDic[mapNode.x][mapNode.y];
             }
-            return null;
+            return new List<GameObject>();
         }
 
         public void RemoveObjectInDic(MapNode mapNode, int instanceId)
         {
-            List<GameObject> objects = GetObjectsFromDic(mapNode);
-            if (objects != null)
-            {
-                objects.RemoveAll(o => o.GetInstanceID() == instanceId);
-            }
+            GetObjectsFromDic(mapNode).RemoveAll(o => o.GetInstanceID() == instanceId);
         }
 
         /// <summary>
@@ -174,14 +174,8 @@ namespace Zentabex
 
             foreach (MapNode grid in grids)
             {
-                List<GameObject> objects = GetObjectsFromDic(grid);
-                if (objects == null)
-                {
-                    continue;
-                }
-
                 // a copy: a broken thing may leave the list
-                foreach (GameObject o in objects.ToArray())
+                foreach (GameObject o in GetObjectsFromDic(grid).ToArray())
                 {
                     IDamageable thing = o != null ? o.GetComponent<IDamageable>() : null;
                     if (thing != null && !hitThings.Contains(thing))

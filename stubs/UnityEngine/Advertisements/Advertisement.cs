@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads in test mode: always supported, ready once initialised, and Show ends
-// at once with Finished (or the result the host set) and records the placement.
+// at once with Finished and records the placement.
 using System;
 using System.Collections.Generic;
 
@@ -21,8 +21,6 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
 
-        /// <summary>Host: the result the next Show reports; back to Finished after it.</summary>
-        public static ShowResult HostNextResult = ShowResult.Finished;
         /// <summary>Placements shown, in order (null = the default placement).</summary>
         public static readonly List<string> Shown = new List<string>();
 
@@ -31,7 +29,6 @@ namespace UnityEngine.Advertisements
             EngineHost.Resetting += () =>
             {
                 initialized = false;
-                HostNextResult = ShowResult.Finished;
                 Shown.Clear();
             };
         }
@@ -59,8 +56,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = HostNextResult;
-            HostNextResult = ShowResult.Finished;
+            ShowResult result = ShowResult.Finished;
             Shown.Add(placementId);
             Debug.Log("Advertisement.Show(" + (placementId ?? "default") + "): " + result);
             if (options != null && options.resultCallback != null)

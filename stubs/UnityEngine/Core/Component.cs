@@ -53,8 +53,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => routine.Stop();
 
-        public void StopAllCoroutines() => EngineHost.StopRoutines(this);
-
         /// <summary>Calls the named method (private too) once, after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time)
         {

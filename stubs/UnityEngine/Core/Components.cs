@@ -38,11 +38,7 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
     }
 
     public class Renderer : Component
@@ -51,16 +47,6 @@ namespace UnityEngine
         bool instanced;
 
         public bool enabled = true;
-
-        public Material sharedMaterial
-        {
-            get => shared;
-            set
-            {
-                shared = value;
-                instanced = false;
-            }
-        }
 
         /// <summary>This renderer's own copy of its material, made on first access.</summary>
         public Material material
@@ -112,7 +98,6 @@ namespace UnityEngine
 
         [SerializeField] float lifetime = 1;
         double playTime = EngineHost.time;
-        bool stopped;
 
         public Color startColor = Color.white;
         public bool enableEmission = true;
@@ -121,7 +106,7 @@ namespace UnityEngine
 
         public bool IsAlive(bool withChildren = true)
         {
-            if (!stopped && EngineHost.time < playTime + lifetime) return true;
+            if (EngineHost.time < playTime + lifetime) return true;
             if (withChildren)
                 foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
                     if (p != this && p.IsAlive(false)) return true;
@@ -133,14 +118,7 @@ namespace UnityEngine
             foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
             {
                 p.playTime = EngineHost.time;
-                p.stopped = false;
             }
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
-                p.stopped = true;
         }
     }
 
@@ -158,24 +136,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        double playStart;
-        bool playing;
-
         public AudioClip clip;
-        public bool loop;
-        public bool mute;
-        public float volume = 1;
 
-        /// <summary>True while looping, or until the clip's length has passed (real time).</summary>
-        public bool isPlaying => playing && (loop || EngineHost.realtime < playStart + (clip == null ? 0 : clip.length));
+        public void Play() { }
 
-        public void Play()
-        {
-            playing = true;
-            playStart = EngineHost.realtime;
-        }
-
-        public void Stop() => playing = false;
+        public void Stop() { }
 
         public void PlayOneShot(AudioClip clip) { }
     }
@@ -190,6 +155,5 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length;
     }
 }

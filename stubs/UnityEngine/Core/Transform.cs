@@ -22,7 +22,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform is null ? this : parentTransform.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
