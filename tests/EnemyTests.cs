@@ -97,10 +97,10 @@ public class EnemyTests
         // the drop is rolled at spawn from a clock seed; this one is fixed
         slime.rewardItemId = "potion_hp";
 
-        // a hold attacks the way the player faces: the dagger does 2 of the slime's 3
+        // a hold attacks the way the player faces: the dagger does 2 of the slime's 4
         host.Run("hold 0.3");
         host.Run("wait 0.3");
-        Assert.Equal(1, slime.health);
+        Assert.Equal(2, slime.health);
         Assert.NotNull(slime.healthHUD);
 
         host.Run("hold 0.3");

@@ -258,7 +258,7 @@ public class FieldThingTests
         PlayUIManager pum = Pm().pum;
 
         // tap, swiperight and swipeleft hints up column 4, the craft event past the mushroom
-        foreach (string arrow in new[] { "Up", "Up", "Up", "Up", "Right", "Up", "Up", "Left" })
+        foreach (string arrow in Enumerable.Repeat("Up", 11).Concat(new[] { "Right", "Up", "Up", "Left" }))
             Key(host, arrow, 0.3f);
         Assert.True(pum.helpAnimator.HasTriggered("tap") && pum.helpAnimator.HasTriggered("swiperight") && pum.helpAnimator.HasTriggered("swipeleft"));
         Assert.True(pum.isCraftEventOccur);

@@ -101,7 +101,7 @@ public class MainMenuTests
         Assert.DoesNotContain("enemy_mushroom", buttons);
 
         host.Run("click enemy_slime");
-        Assert.Contains("Hp - 3\nAttack - 1", host.Run("look"));
+        Assert.Contains("Hp - 4\nAttack - 1", host.Run("look"));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -154,14 +154,14 @@ public class PlaySceneTests
         PlayManager pm = Pm();
 
         Assert.Equal(-100, pm.currentStageData.stageNumber);
-        AssertAt(4, 9, Direction.Up);
+        AssertAt(4, 16, Direction.Up);
         Assert.All(pm.prm.equipmentSlots.Concat(pm.prm.instantSlots), s => Assert.Equal(ItemType.none, s.itemType));
         Assert.Equal(6, Player().health);
         Assert.Equal(3, pm.pum.hearts.Count);
         Assert.True(pm.pum.skipTutorialPanel.gameObject.activeInHierarchy);
         Assert.Equal("ui_endrun", pm.pum.giveUpOnPauseButton.GetComponent<LanguageComponent>().key);
         Assert.Equal(-1, PlayerPrefs.GetInt("startstage1", -1));
-        Assert.Equal(new[] { 0, 1 }, pm.mm.renderedSectors.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { 0, 1, 2 }, pm.mm.renderedSectors.Keys.OrderBy(k => k));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -199,9 +199,9 @@ public class PlaySceneTests
 
         Assert.Equal(StageType.town, pm.currentStageData.stageType);
         Assert.Equal(2, GameManager.Instance.nextBattleStageNumber);
-        AssertAt(4, 9, Direction.Up);
+        AssertAt(4, 16, Direction.Up);
         Assert.Equal("dagger", pm.prm.weaponSlot.itemId);
-        Assert.Equal(4, pm.om.spawnedObjectDic.Values.SelectMany(c => c.Values).SelectMany(l => l).Count(o => o.GetComponent<FieldItem>()?.isCraftItem == true));
+        Assert.Equal(12, pm.om.spawnedObjectDic.Values.SelectMany(c => c.Values).SelectMany(l => l).Count(o => o.GetComponent<FieldItem>()?.isCraftItem == true));
         Assert.IsType<NPC>(pm.om.GetObjectsFromDic(new MapNode(1, 6))[0].GetComponent<FieldThing>());
         Assert.Empty(pm.em.spawnedEnemyList);
         Assert.Contains("Town", host.Run("look"));
@@ -263,9 +263,9 @@ public class PlaySceneTests
         Host host = Tutorial();
         PlayManager pm = Pm();
 
-        foreach (string key in new[] { "UpArrow", "UpArrow", "UpArrow", "UpArrow" })
+        for (int i = 0; i < 11; i++)
         {
-            host.Run("key " + key);
+            host.Run("key UpArrow");
             host.Run("wait 0.3");
         }
         AssertAt(4, 5, Direction.Up);
@@ -292,7 +292,7 @@ public class PlaySceneTests
         host.Run("key LeftArrow");
         host.Run("wait 0.3");
         AssertAt(1, 5, Direction.Left);
-        Assert.Equal(new Vector3(1, 0, 14), Player().transform.position);
+        Assert.Equal(new Vector3(1, 0, 21), Player().transform.position);
         Assert.True(pm.prm.isAttackGridActive);
         Assert.Equal(new[] { (0, 5) }, pm.prm.attackGrid.Select(n => (n.x, n.y)));
         Assert.Empty(EngineHost.Errors);

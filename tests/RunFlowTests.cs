@@ -33,7 +33,7 @@ public class RunFlowTests
             host.Run("wait 0.1");
     }
 
-    /// <summary>Arrow keys along the shortest free way to (x, y), round enemies, things and traps.</summary>
+    /// <summary>Arrow keys along the shortest free way to (x, y), round enemies, things, craft items and traps.</summary>
     static void WalkTo(Host host, int x, int y)
     {
         for (int steps = 0; steps < 60 && (Player().mapNode.x, Player().mapNode.y) != (x, y); steps++)
@@ -50,6 +50,7 @@ public class RunFlowTests
                     bool isStart = next == (start.x, start.y);
                     if (next.x < 0 || next.y < 0 || next.x >= map.width || next.y >= map.height || from.ContainsKey(next)
                         || !isStart && (!map.walkable[next.x, next.y] || map.objects[next.x, next.y] == (int)MapObjectType.enemy
+                            || map.objects[next.x, next.y] == (int)MapObjectType.craft
                             || Pm().om.GetObjectsFromDic(new MapNode(next.x, next.y)).Any(o => o != null && o.GetComponent<Trap>() != null)))
                         continue;
                     from[next] = cell;
@@ -281,7 +282,7 @@ public class RunFlowTests
     public void Continue_brings_back_the_saved_run()
     {
         Host host = SlimeFight();
-        // the dagger takes 2 of the slime's 3
+        // the dagger takes 2 of the slime's 4
         host.Run("hold 0.3");
         host.Run("wait 0.3");
         host.Run("key Escape");
@@ -296,7 +297,7 @@ public class RunFlowTests
         host.Run("wait 1.2");
         Assert.Equal(seed, GameManager.Instance.currentSeed);
         Enemy slime = Pm().em.spawnedEnemyList.Single(e => e.mapNode.x == 4 && e.mapNode.y == 14);
-        Assert.Equal(("slime", 1), (slime.data.enemyId, slime.health));
+        Assert.Equal(("slime", 2), (slime.data.enemyId, slime.health));
         Assert.Equal(5, Player().health);
         // map, things, items and slots as saved; the player faces up again
         Assert.Equal(before.Replace('>', '^'), Map(host));

@@ -102,8 +102,8 @@ CREATE TABLE stage (stageOrder INTEGER, stageNumber INTEGER PRIMARY KEY, actNumb
     theme TEXT, mapWidth INTEGER, mapHeight INTEGER, stageType TEXT, boss TEXT, mapStartIndex INTEGER);
 
 INSERT INTO stage (stageOrder, stageNumber, actNumber, nextStageNumber, name, description, difficulty, enemyCount, theme, mapWidth, mapHeight, stageType, boss, mapStartIndex) VALUES
-    (1, -100, 1, 1, 'sc_stage_tutorial', '', 1, 0, 'grass', 9, 20, 'tutorial', '', 0),
-    (2, -1, 1, 0, 'sc_stage_town', '', 1, 0, 'grass', 9, 20, 'town', '', 1),
+    (1, -100, 1, 1, 'sc_stage_tutorial', '', 1, 0, 'grass', 9, 27, 'tutorial', '', 0),
+    (2, -1, 1, 0, 'sc_stage_town', '', 1, 0, 'grass', 9, 27, 'town', '', 1),
     (3, 1, 1, 2, 'sc_stage_1', '', 1, 2, 'grass', 9, 30, 'normal', '', 2),
     (4, 2, 1, 0, 'sc_stage_2', '', 2, 0, 'cave', 9, 30, 'boss', 'dragon', 3);
 
@@ -165,10 +165,10 @@ CREATE TABLE enemy (enemyOrder INTEGER, enemyId TEXT PRIMARY KEY, enemyName TEXT
 
 INSERT INTO enemy (enemyOrder, enemyId, enemyName, attack, defense, hp, exp, sight, rewardRatio, attackType, movementType, rotationType, weaponType, isFloating, isKnockBackable, isKnockBackAttack, hasDirection, hasShield) VALUES
     (1, 'mushroom', 'Mushroom', 1, 0, 2, 1, 0, 30, 'normal', 'stay', 'none', 'none', 0, 1, 0, 0, 0),
-    (2, 'slime', 'Slime', 1, 0, 3, 2, 3, 40, 'normal', 'chase', 'toPlayer', 'fist', 0, 1, 0, 1, 0),
+    (2, 'slime', 'Slime', 1, 0, 4, 2, 3, 40, 'normal', 'chase', 'toPlayer', 'fist', 0, 1, 0, 1, 0),
     (3, 'goblin', 'Goblin', 2, 0, 4, 3, 4, 50, 'normal', 'chase', 'toPlayer', 'spear', 0, 1, 0, 1, 0),
-    (4, 'skeleton_archer', 'Skeleton Archer', 2, 0, 3, 3, 5, 50, 'normal', 'stay', 'toPlayer', 'bow', 0, 1, 0, 1, 0),
-    (5, 'knight', 'Knight', 1, 0, 3, 5, 4, 60, 'normal', 'chase', 'toPlayer', 'longsword', 0, 0, 1, 1, 1),
+    (4, 'skeleton_archer', 'Skeleton Archer', 2, 0, 4, 3, 5, 50, 'normal', 'stay', 'toPlayer', 'bow', 0, 1, 0, 1, 0),
+    (5, 'knight', 'Knight', 1, 0, 4, 5, 4, 60, 'normal', 'chase', 'toPlayer', 'longsword', 0, 0, 1, 1, 1),
     (6, 'dragon', 'Dragon', 1, 0, 2, 20, 6, 100, 'normal', 'stay', 'toPlayer', 'firebreath', 1, 0, 0, 1, 0);
 
 -- field things; a box is broken with the weapon, so its type is weapon; event = stage event
@@ -243,7 +243,7 @@ INSERT INTO translate (key, english, korean, japanese, chinese) VALUES
     ('sc_stage_town', 'Town', '마을', '町', '城镇'),
     ('sc_sign_tip', 'Tip', '도움말', 'ヒント', '提示'),
     ('sc_sign_town', 'Town', '마을', '町', '城镇'),
-    ('sc_tutorial_msg1', 'Swipe to move. Walk into a monster to attack it.', '스와이프해서 이동하세요. 몬스터 쪽으로 움직이면 공격합니다.', 'スワイプで移動。モンスターに向かって進むと攻撃します。', '滑动来移动。朝怪物移动即可攻击。'),
+    ('sc_tutorial_msg1', 'Swipe to move. Swipe toward a monster to face it, then touch and hold to attack.', '스와이프해서 이동하세요. 몬스터 쪽으로 스와이프하면 몬스터를 바라보고, 길게 누르면 공격합니다.', 'スワイプで移動。モンスターの方へスワイプすると向きを変え、長押しで攻撃します。', '滑动来移动。朝怪物滑动即可面向它，长按即可攻击。'),
     ('sc_tutorial_msg2', 'Break boxes and trees to find items.', '상자와 나무를 부수면 아이템이 나옵니다.', '箱や木を壊すとアイテムが見つかります。', '打破箱子和树木可以找到道具。'),
     ('sc_tutorial_msg3', 'Go up to leave the stage.', '위로 올라가면 스테이지를 나갑니다.', '上へ進むとステージを出ます。', '向上走即可离开关卡。'),
     ('sc_town_msg1', 'Buy gear with coins, then go up to the next stage.', '코인으로 장비를 사고 위로 올라가 다음 스테이지로 가세요.', 'コインで装備を買って、上へ進み次のステージへ。', '用金币购买装备，然后向上前往下一关。'),
