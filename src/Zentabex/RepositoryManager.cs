@@ -483,6 +483,17 @@ namespace Zentabex
         #endregion
 
         #region Player Data
+        private void WritePlayerRow(string sql, Action<SQLiteQuery> bind)
+        {
+            SQLiteDB db = new SQLiteDB();
+            db.Open(Application.persistentDataPath + "/playerdb.db");
+            SQLiteQuery q = new SQLiteQuery(db, sql);
+            bind(q);
+            q.Step();
+            q.Release();
+            db.Close();
+        }
+
         // highest difficulty reached on the stage, 0 = never
         public int GetStageHistory(int stageNumber)
         {
@@ -493,14 +504,11 @@ namespace Zentabex
         {
             stageHistory[stageNumber] = value;
 
-            SQLiteDB db = new SQLiteDB();
-            db.Open(Application.persistentDataPath + "/playerdb.db");
-            SQLiteQuery q = new SQLiteQuery(db, "insert or replace into stagehistory (stageNumber, difficulty) values (?, ?)");
-            q.Bind(stageNumber);
-            q.Bind(value);
-            q.Step();
-            q.Release();
-            db.Close();
+            WritePlayerRow("insert or replace into stagehistory (stageNumber, difficulty) values (?, ?)", q =>
+            {
+                q.Bind(stageNumber);
+                q.Bind(value);
+            });
         }
 
         // highest difficulty the enemy was met at, 0 = never
@@ -513,14 +521,11 @@ namespace Zentabex
         {
             enemyHistory[enemyId] = value;
 
-            SQLiteDB db = new SQLiteDB();
-            db.Open(Application.persistentDataPath + "/playerdb.db");
-            SQLiteQuery q = new SQLiteQuery(db, "insert or replace into enemyhistory (enemyId, difficulty) values (?, ?)");
-            q.Bind(enemyId);
-            q.Bind(value);
-            q.Step();
-            q.Release();
-            db.Close();
+            WritePlayerRow("insert or replace into enemyhistory (enemyId, difficulty) values (?, ?)", q =>
+            {
+                q.Bind(enemyId);
+                q.Bind(value);
+            });
         }
 
         // upgrade level of the item, from 1
@@ -534,14 +539,11 @@ namespace Zentabex
             itemLevel[itemId] = level;
             itemDictionary[itemId].stats = GetItemStats(itemId);
 
-            SQLiteDB db = new SQLiteDB();
-            db.Open(Application.persistentDataPath + "/playerdb.db");
-            SQLiteQuery q = new SQLiteQuery(db, "insert or replace into itemlevel (itemId, level) values (?, ?)");
-            q.Bind(itemId);
-            q.Bind(level);
-            q.Step();
-            q.Release();
-            db.Close();
+            WritePlayerRow("insert or replace into itemlevel (itemId, level) values (?, ?)", q =>
+            {
+                q.Bind(itemId);
+                q.Bind(level);
+            });
         }
         #endregion
     }
