@@ -145,6 +145,13 @@ public class MainMenuTests
         Assert.Contains("coinWithAd", Advertisement.Shown);
         Assert.Contains("Coin\n100\n", host.Run("look"));
         Assert.DoesNotContain("coinWithAdButton", Buttons(host));
+
+        // an iPhone starts the ads under the iOS game id
+        host.Run("platform IPhonePlayer");
+        AdsManager.Instance.androidGameId = "android-id";
+        AdsManager.Instance.iOSGameId = "ios-id";
+        AdsManager.Instance.Init();
+        Assert.Equal("ios-id", AdsManager.Instance.gameId);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -240,6 +240,14 @@ public class PlaySceneTests
         // the camera follows across, and stays inside its bounds (z at least 14)
         Assert.InRange(pm.cc.transform.position.x, 4.95f, 5.05f);
         Assert.Equal(14f, pm.cc.transform.position.z);
+
+        // a bomb's shake, and a hit on the player while it lasts: the camera settles where it was
+        Vector3 rest = pm.cc.mainCamera.transform.localPosition;
+        pm.cc.Shake(0.1f, 0.3f);
+        host.Run("wait 0.1");
+        pm.cc.Shake(0.05f, 0.3f);
+        host.Run("wait 0.5");
+        Assert.Equal(rest, pm.cc.mainCamera.transform.localPosition);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
+using Zentabex;
 
 public class TestScreenTests
 {
@@ -55,6 +56,7 @@ public class TestScreenTests
         Assert.IsType<PlayGamesPlatform>(Social.Active);
         host.Run("click testA");
         Assert.Contains("signed in: yes", host.Run("look"));
+        Assert.True(GPGSManager.Instance.bLogin);
         host.Run("click testC");
         host.Run("click testB");
         Assert.Contains(("ACHIEVEMENT_ID_PLACEHOLDER", 5.0), PlayGamesPlatform.Instance.Progress);

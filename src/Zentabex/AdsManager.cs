@@ -47,7 +47,7 @@ namespace Zentabex
 
         public void Init()
         {
-            gameId = androidGameId;
+            gameId = Application.platform == RuntimePlatform.IPhonePlayer ? iOSGameId : androidGameId;
             Debug.Log("Advertisement Manager Init");
 
             // On unsupported platforms Initialize is never called.

@@ -26,6 +26,7 @@ namespace Zentabex
         private bool isCameraZooming;
 
         Transform camTransform;
+        Vector3 camOriginalPosition;
 
         public bool clamp;
         public bool isCutScene;
@@ -36,6 +37,7 @@ namespace Zentabex
         {
             pm = GameObject.FindGameObjectWithTag("PlayManager").GetComponent<PlayManager>();
             camTransform = mainCamera.transform;
+            camOriginalPosition = camTransform.localPosition;
             mainCamera.orthographicSize = basicCameraSize;
             fxCamera.orthographicSize = basicCameraSize;
 
@@ -174,20 +176,19 @@ namespace Zentabex
 
         IEnumerator ShakeCo(float shakeAmount, float duration)
         {
-            Vector3 camOriginalPosition = camTransform.localPosition;
             float percent = 0f;
 
             while(percent < 1)
             {
                 percent += Time.deltaTime * (1 / duration);
                 // Each frame picks a fresh random offset of up to shakeAmount on every axis around
-                // the position captured at the start.
+                // the rest position captured in Awake, so overlapping shakes all return to it.
                 camTransform.localPosition = camOriginalPosition + UnityEngine.Random.insideUnitSphere * shakeAmount;
 
                 yield return null;
             }
 
-            // Restores the captured position after the last random offset.
+            // Restores the rest position after the last random offset.
             camTransform.localPosition = camOriginalPosition;
         }
 

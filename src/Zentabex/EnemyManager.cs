@@ -300,6 +300,7 @@ namespace Zentabex
                     if(enemy == null)
                     {
                         Debug.Log("enemy in enemylist is null!!!!?????");
+                        continue;
                     }
 
                     if (unit.x == enemy.mapNode.x && unit.y == enemy.mapNode.y)
@@ -347,6 +348,7 @@ namespace Zentabex
                     if (enemy == null)
                     {
                         Debug.Log("enemy in enemylist is null!!!!?????");
+                        continue;
                     }
 
                     if (unit.x == enemy.mapNode.x && unit.y == enemy.mapNode.y)

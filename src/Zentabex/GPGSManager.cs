@@ -75,12 +75,12 @@ namespace Zentabex
     {
         Debug.Log("GPGSManager.LoginGPGS()");
 
-        // The authenticate result is dropped here, so bLogin is not set by this path; only
-        // LoginCallBackGPGS writes a login result.
+        // The authenticate result goes to LoginCallBackGPGS, which sets bLogin.
         if (!Social.localUser.authenticated)
         {
             Social.localUser.Authenticate((bool success) =>
             {
+                LoginCallBackGPGS(success);
             });
         }
     }
