@@ -80,7 +80,7 @@ public class SaveTest : MonoBehaviour
     {
         if (File.Exists(Application.persistentDataPath + "/" + fileName))
         {
-            FileStream file = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
             BinaryReader reader = new BinaryReader(file);
             int count = reader.ReadInt32();
             List<int> loadedList = new List<int>();

@@ -61,7 +61,8 @@ namespace Zentabex
                     healthHUD           = pm.pum.MakeHealthHUD(this.gameObject.transform, startingHealth, hudOffset, false);
                 }
 
-                healthHUD.UpdateHealthUI(health, startingHealth);
+                if (healthHUD != null)
+                    healthHUD.UpdateHealthUI(health, startingHealth);
 
                 // Breaking needs a single hit of at least the current health; a weaker player hit
                 // leaves health unchanged and only shows a message, e.g. health 3 is untouched by

@@ -235,7 +235,13 @@ namespace Zentabex
                 {
                     // The zoom update runs before this early return, so zoom still follows
                     // isHolding even when input is blocked. A press that starts on a UI button
-                    // never sets isTouching.
+                    // never sets isTouching, and a release here still ends the touch.
+                    if (Input.GetMouseButtonUp(0))
+                    {
+                        pm.prm.player.animator.SetBool("holding", false);
+                        isHolding = false;
+                        isTouching = false;
+                    }
                     return;
                 }
 

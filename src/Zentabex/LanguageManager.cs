@@ -134,6 +134,8 @@ namespace Zentabex
                 Translate data = new Translate(key, translation);
                 translateList.Add(data);
             }
+            sqLiteQuery.Release();
+            sqLiteDB.Close();
 
             // make translate dictionary
             for (int i = 0; i < translateList.Count; i++)

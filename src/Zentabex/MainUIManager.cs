@@ -683,6 +683,7 @@ namespace Zentabex
 
                 //disable music too
                 MusicManager.Instance.SetMusicState(false);
+                musicIcon.sprite = musicOffImage;
 
                 audioLabel.GetComponent<LanguageComponent>().key = "ui_off";
                 audioLabel.GetComponent<LanguageComponent>().UpdateText();
@@ -695,6 +696,7 @@ namespace Zentabex
 
                 //enable music too
                 MusicManager.Instance.SetMusicState(true);
+                musicIcon.sprite = musicOnImage;
 
                 sfxIcon.sprite = sfxOnImage;
                 audioLabel.GetComponent<LanguageComponent>().key = "ui_on";

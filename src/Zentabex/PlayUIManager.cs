@@ -391,14 +391,13 @@ namespace Zentabex
 
 
         /// <summary>
-        /// If the info panel is showing this slot, it is rebuilt so the durability text stays
-        /// current. The slot type is not checked, so an open material slot with the same index is
-        /// redrawn as equipment.
+        /// If the info panel is showing this equipment slot, it is rebuilt so the durability text
+        /// stays current.
         /// </summary>
         public void UpdateSlotDurability(int slotIndex)
         {
             equipSlots[slotIndex].UpdateDurabilitySlider();
-            if (this.isInfoPanelActive && slotIndex == lastSelectSlotIndex)
+            if (this.isInfoPanelActive && lastSelectSlotType == SlotType.EquipmentSlot && slotIndex == lastSelectSlotIndex)
             {
                 this.UpdateInfoPanel(pm.prm.equipmentSlots[slotIndex].itemData, slotIndex);
             }
@@ -622,7 +621,7 @@ namespace Zentabex
                 this.infoImage.sprite = SpriteManager.Instance.GetSprite(itemData.itemImage);
 
                 string description = string.Empty;
-                if(itemData.itemDesc != null && !itemData.itemDesc.Equals(string.Empty))
+                if(itemData.itemType != ItemType.material && itemData.itemDesc != null && !itemData.itemDesc.Equals(string.Empty))
                 {
                     description += itemData.itemDesc + "\n";
                 }
@@ -694,8 +693,7 @@ namespace Zentabex
                     slotLockButton.gameObject.SetActive(false);
                 }
 
-                // Materials add itemDesc again after the shared description above, so a non-empty
-                // desc shows twice.
+                // Materials show itemDesc here, after the rest, instead of at the top.
                 if (itemData.itemType == ItemType.material)
                 {
                     MaterialModel materialData = (MaterialModel)itemData;

@@ -1068,11 +1068,6 @@ namespace Zentabex
                             {
                                 SoundManager.Instance.Play("coin_use");
 
-                                // Coins are deducted before GiveItemToPlayer, and they are
-                                // deducted even if that call fails.
-                                ScoreManager.Instance.RemoveCoinFromBalance(targetCraftItem.price);
-                                pm.pum.UpdateCoinUI(ScoreManager.Instance.GetCoinBalance());
-
                                 if (fieldItem.itemType == ItemType.weapon && this.weapon.weaponType != WeaponType.fist)
                                 {
                                     ObjectProperty objectProperty = new ObjectProperty();
@@ -1115,6 +1110,9 @@ namespace Zentabex
 
                                 if (pm.prm.GiveItemToPlayer(new ItemModel(fieldItem.itemType, fieldItem.itemId, fieldItem.itemName, fieldItem.itemDesc, fieldItem.quantity, fieldItem.value), fieldItem.durability, fieldItem.quantity))
                                 {
+                                    // Coins are deducted only when the item is given.
+                                    ScoreManager.Instance.RemoveCoinFromBalance(targetCraftItem.price);
+                                    pm.pum.UpdateCoinUI(ScoreManager.Instance.GetCoinBalance());
                                     fieldItem.dead = true;
                                     SoundManager.Instance.Play("craft");
 

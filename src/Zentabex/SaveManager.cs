@@ -77,7 +77,7 @@ namespace Zentabex
                 BinaryFormatter formatter   = new BinaryFormatter();
                 // Only reading goes through the binder; writing uses a plain BinaryFormatter.
                 formatter.Binder            = new SaveDataBinder();
-                FileStream file             = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
+                using FileStream file       = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
                 SaveData saveData           = (SaveData)formatter.Deserialize(file);
                 file.Close();
 

@@ -137,7 +137,7 @@ namespace Zentabex
 
 
             MakeStageList(gameDifficulty);
-            int st = PlayerPrefs.GetInt(startStagePref + ((int)gameDifficulty).ToString(), 1);
+            int st = PlayerPrefs.GetInt(startStagePref + ((int)GameManager.Instance.GetGameDifficulty()).ToString(), 1);
             mam.mum.UpdateStageButton(GameManager.Instance.GetGameDifficulty(), st);
         }
 
