@@ -1,5 +1,5 @@
-// The host's part: registers the scenes, loads the first one, and runs typed commands (see
-// design.md, "The host example"). Console program and tests both drive it.
+// The host's part: registers the scenes, loads the first one, and runs typed commands.
+// Console program and tests both drive it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Issue 3: the splash scene boots the managers and loads the main menu; a second start keeps the
+// The splash scene boots the managers and loads the main menu; a second start keeps the
 // player's progress and skips the first-run branch.
 using System.IO;
 using UnityEngine;

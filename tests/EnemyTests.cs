@@ -1,4 +1,4 @@
-// Issue 7: enemies see the player, come and hit, die with their drop and bestiary entry, and the
+// Enemies see the player, come and hit, die with their drop and bestiary entry, and the
 // boss's death opens the gate.
 using System;
 using System.Linq;

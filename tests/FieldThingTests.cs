@@ -1,4 +1,4 @@
-// Issue 8: field things (trees, rocks, boxes, chests, signs, NPCs, shrines, doors, traps, stage
+// Field things (trees, rocks, boxes, chests, signs, NPCs, shrines, doors, traps, stage
 // events), crafting and craft items, and quests, played through the host.
 using System.Collections.Generic;
 using System.Linq;

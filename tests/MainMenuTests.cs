@@ -1,4 +1,4 @@
-// Issue 4: the main menu's panels, settings, coin by ad and back key, driven by its buttons.
+// The main menu's panels, settings, coin by ad and back key, driven by its buttons.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 5: the play scene builds a stage from its map data and the seed, and the player walks and
+// The play scene builds a stage from its map data and the seed, and the player walks and
 // turns on it by keys, swipes and the d-pad.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 6: the player's actions in a run: melee and ranged attacks through the attack clip event and
+// The player's actions in a run: melee and ranged attacks through the attack clip event and
 // the engine's physics, weapon wear, ammunition and reload, items and slots, potion and bomb.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 9: the run's flow: stage clears through the town to the final clear, death and revive,
+// The run's flow: stage clears through the town to the final clear, death and revive,
 // pause and give up, continue, the tutorial, and the effect scripts.
 using System;
 using System.Collections.Generic;

@@ -347,14 +347,14 @@ namespace Zentabex
             InitCanvasScaler();
             versionText.text = "Zentabex Version " + Application.version;
 
-            //07: SFX On
+            // SFX On
             if (SoundManager.Instance.GetSFXState() == true)
             {
                 audioLabel.GetComponent<LanguageComponent>().key = "ui_on";
                 audioLabel.GetComponent<LanguageComponent>().UpdateText();
                 sfxIcon.sprite = sfxOnImage;
             }
-            //07: SFX Off
+            // SFX Off
             else
             {
                 audioLabel.GetComponent<LanguageComponent>().key = "ui_off";
@@ -362,7 +362,7 @@ namespace Zentabex
                 sfxIcon.sprite = sfxOffImage;
             }
 
-            //08: 1 : Low, 5 : high
+            // 1 : Low, 5 : high
             int quality = GameManager.Instance.GetQualityFromPref();
             if (quality == 1)
             {
@@ -659,13 +659,13 @@ namespace Zentabex
         /// </summary>
         private void ToggleMusicState()
         {
-            //08: Music On
+            // Music On
             if (MusicManager.Instance.GetMusicState() == true)
             {
                 MusicManager.Instance.SetMusicState(false);
                 musicIcon.sprite = musicOffImage;
             }
-            //08: Music Off
+            // Music Off
             else
             {
                 MusicManager.Instance.SetMusicState(true);
@@ -675,7 +675,7 @@ namespace Zentabex
 
         private void ToggleSFXState()
         {
-            //07: SFX On
+            // SFX On
             if (SoundManager.Instance.GetSFXState() == true)
             {
                 // Turning SFX off also turns music off, so this one button silences all audio.
@@ -689,7 +689,7 @@ namespace Zentabex
                 audioLabel.GetComponent<LanguageComponent>().UpdateText();
                 sfxIcon.sprite = sfxOffImage;
             }
-            //07: SFX Off
+            // SFX Off
             else
             {
                 SoundManager.Instance.SetSFXState(true);
@@ -709,7 +709,7 @@ namespace Zentabex
 
         private void ToggleQualityState()
         {
-            //08: 1 : Low, 5 : high
+            // 1 : Low, 5 : high
             int quality = GameManager.Instance.GetQualityFromPref();
             //to High
             if (quality == 1)
