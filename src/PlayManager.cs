@@ -700,10 +700,10 @@ public class PlayManager : MonoBehaviour
         // A cleared run ends as a lost one does: it cannot be continued.
         SaveManager.Instance.RemoveSave();
 
-        int difficulty = (int)GameManager.Instance.GetGameDifficulty();
-        // Difficulties 1 and 2 raise the history stored under stage 1 to 2 and 3; difficulty 3
-        // only reports its achievement.
-        if (difficulty == 1)
+        GameDifficulty difficulty = GameManager.Instance.GetGameDifficulty();
+        // Normal and nightmare raise the history stored under stage 1 to 2 and 3; hell only
+        // reports its achievement.
+        if (difficulty == GameDifficulty.normal)
         {
             GPGSManager.Instance.Achievement("ACHIEVEMENT_ID_NORMAL_CLEAR", 100);
             int normalHistory = RepositoryManager.Instance.GetStageHistory(1);
@@ -713,7 +713,7 @@ public class PlayManager : MonoBehaviour
                 RepositoryManager.Instance.SetStageHistory(1, 2);
             }
         }
-        else if (difficulty == 2)
+        else if (difficulty == GameDifficulty.nightmare)
         {
             GPGSManager.Instance.Achievement("ACHIEVEMENT_ID_DIFFICULT_CLEAR", 100);
 
@@ -724,7 +724,7 @@ public class PlayManager : MonoBehaviour
                 RepositoryManager.Instance.SetStageHistory(1, 3);
             }
         }
-        else if (difficulty == 3)
+        else if (difficulty == GameDifficulty.hell)
         {
             GPGSManager.Instance.Achievement("ACHIEVEMENT_ID_HARDEST_CLEAR", 100);
         }

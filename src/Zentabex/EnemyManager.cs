@@ -266,7 +266,7 @@ namespace Zentabex
                 pm.mm.map.SetObjectData(grid, MapObjectType.enemy);
 
                 //맵 계층구조 세분화
-                int sectorLevel = grid.y / 10;
+                int sectorLevel = grid.y / Map.sectorHeight;
                 enemyGameObject.transform.SetParent(pm.mm.enemySectorList[sectorLevel]);
             }
         }

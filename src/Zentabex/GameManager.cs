@@ -248,8 +248,8 @@ namespace Zentabex
         public GameDifficulty GetGameDifficulty()
         {
             // The difficulty is stored as the enum's int value, so renumbering GameDifficulty
-            // members changes what saved prefs load as; 1 is used when nothing is saved.
-            return (GameDifficulty)PlayerPrefs.GetInt("gamedifficulty", 1);
+            // members changes what saved prefs load as; normal is used when nothing is saved.
+            return (GameDifficulty)PlayerPrefs.GetInt("gamedifficulty", (int)GameDifficulty.normal);
         }
 
         public void SetGameDifficulty(GameDifficulty gameDifficulty)

@@ -771,14 +771,14 @@ namespace Zentabex
             }
             else
             {
-                // A step is allowed only onto terrain below 9 whose object code is one of 24, 28,
-                // 29 or 30. The old cell is cleared and the new one is claimed before MovePlayer,
+                // A step is allowed only onto terrain below 9 whose object is empty, standable,
+                // an item or a craft item. The old cell is cleared and the new one is claimed before MovePlayer,
                 // so the grid already shows the move.
                 if (pm.mm.map.terrain[newPositionX, newPositionY] < 9 &&
-                   (pm.mm.map.objects[newPositionX, newPositionY] == 24 ||
-                   pm.mm.map.objects[newPositionX, newPositionY] == 28 ||
-                   pm.mm.map.objects[newPositionX, newPositionY] == 29 ||
-                   pm.mm.map.objects[newPositionX, newPositionY] == 30 ))
+                   (pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.empty ||
+                   pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.standable ||
+                   pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.item ||
+                   pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.craft ))
                 {
                     pm.mm.map.SetObjectData(new MapNode(mapNode.x, mapNode.y), MapObjectType.empty);
                     pm.mm.map.SetObjectData(new MapNode(newPositionX, newPositionY), MapObjectType.player);
@@ -795,14 +795,14 @@ namespace Zentabex
                     RotateBody(finalDirection, rotationDuration, true, false);
                 }
                 else if (pm.mm.map.terrain[newPositionX, newPositionY] < 9 &&
-                    pm.mm.map.objects[newPositionX, newPositionY] == 27)
+                    pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.nonstandable)
                 {
                     // Try to avoid FieldThings
                     MovePlayer(new MapNode(mapNode.x, mapNode.y), new MapNode(mapNode.x, mapNode.y),
                         false, true);
                     RotateBody(finalDirection, rotationDuration, true, false);
                 }
-                else if(pm.mm.map.objects[newPositionX, newPositionY] == 26)
+                else if(pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.enemy)
                 {
                     // Try to avoid enemy
                     MovePlayer(new MapNode(mapNode.x, mapNode.y), new MapNode(mapNode.x, mapNode.y),
@@ -831,10 +831,10 @@ namespace Zentabex
             StageModel stageData = RepositoryManager.Instance.GetStageData(currentStageNumber);
 
             // 맵 reset 결정
-            int beforeQuotient = beforeMapNode.y / 10;
-            int afterQuotient = afterMapNode.y / 10;
+            int beforeSector = beforeMapNode.y / Map.sectorHeight;
+            int afterSector = afterMapNode.y / Map.sectorHeight;
 
-            if (beforeQuotient != afterQuotient)
+            if (beforeSector != afterSector)
             {
                 pm.mm.RenderTerrains(afterMapNode.y, stageData);
             }
@@ -1525,12 +1525,12 @@ namespace Zentabex
                 // if range hits wall, stop and return false
                 if (!_weapon.isMultipleHit)
                 {
-                    if (pm.mm.map.objects[positionWillBeDamaged.x, positionWillBeDamaged.y] == 27)
+                    if (pm.mm.map.objects[positionWillBeDamaged.x, positionWillBeDamaged.y] == (int)MapObjectType.nonstandable)
                     {
                         return false;
                     }
 
-                    else if (pm.mm.map.objects[positionWillBeDamaged.x, positionWillBeDamaged.y] == 26)
+                    else if (pm.mm.map.objects[positionWillBeDamaged.x, positionWillBeDamaged.y] == (int)MapObjectType.enemy)
                     {
                         return true;
                     }
@@ -1538,7 +1538,7 @@ namespace Zentabex
 
                 else
                 {
-                    if(pm.mm.map.objects[positionWillBeDamaged.x, positionWillBeDamaged.y] == 26)
+                    if(pm.mm.map.objects[positionWillBeDamaged.x, positionWillBeDamaged.y] == (int)MapObjectType.enemy)
                     {
                         return true;
                     }
@@ -1678,7 +1678,7 @@ namespace Zentabex
                 {
                     shortenAttackGrid.Add(n);
 
-                    if (map.objects[n.x, n.y] == 26 || map.objects[n.x, n.y] == 27)
+                    if (map.objects[n.x, n.y] == (int)MapObjectType.enemy || map.objects[n.x, n.y] == (int)MapObjectType.nonstandable)
                     {
                         break;
                     }
@@ -1824,10 +1824,10 @@ namespace Zentabex
             // codes that Action accepts for a normal step. Any other cell leaves the player in
             // place.
             if (pm.mm.map.terrain[knockBackNode.x, knockBackNode.y] < 9 &&
-                (pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == 24 ||
-                pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == 28 ||
-                pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == 29 ||
-                pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == 30))
+                (pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == (int)MapObjectType.empty ||
+                pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == (int)MapObjectType.standable ||
+                pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == (int)MapObjectType.item ||
+                pm.mm.map.objects[knockBackNode.x, knockBackNode.y] == (int)MapObjectType.craft))
             {
                 return knockBackNode;
             }

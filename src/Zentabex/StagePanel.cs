@@ -48,19 +48,18 @@ namespace Zentabex
             mam = GameObject.FindGameObjectWithTag("MainManager").GetComponent<MainManager>();
 
             // init difficulty
-            int d = (int)GameManager.Instance.GetGameDifficulty();
-            // Difficulty values 1, 2 and 3 map to normal, nightmare and hell. Any other value
-            // selects nothing, and the stage list stays empty until a difficulty button is
-            // clicked.
-            if (d == 1)
+            GameDifficulty difficulty = GameManager.Instance.GetGameDifficulty();
+            // Any other stored value selects nothing, and the stage list stays empty until a
+            // difficulty button is clicked.
+            if (difficulty == GameDifficulty.normal)
             {
                 ProcessGameDifficultyButton(GameDifficulty.normal);
             }
-            else if (d == 2)
+            else if (difficulty == GameDifficulty.nightmare)
             {
                 ProcessGameDifficultyButton(GameDifficulty.nightmare);
             }
-            else if(d == 3)
+            else if(difficulty == GameDifficulty.hell)
             {
                 ProcessGameDifficultyButton(GameDifficulty.hell);
             }
