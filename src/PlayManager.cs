@@ -27,7 +27,7 @@ public class PlayManager : MonoBehaviour
     public string startStagePref = "startstage";
     public PlaySceneState playSceneState;
 
-    bool gameOverExcuted = false;
+    bool gameOverExecuted = false;
 
     public MapManager mm
     {
@@ -560,12 +560,12 @@ public class PlayManager : MonoBehaviour
         Debug.Log("PM.ClearStage()");
         SoundManager.Instance.ResetParam();
 
-        StageModel currentStageStory = RepositoryManager.Instance.stageDictionary[GameManager.Instance.currentStageNumber];
+        StageModel currentStage = RepositoryManager.Instance.stageDictionary[GameManager.Instance.currentStageNumber];
         // Set before any branch so a second "clear" message arriving during the one-second fade is
         // ignored by ProcessStageEvent.
         clearEvent = true;
 
-        if (currentStageStory.stageType == StageType.normal || currentStageStory.stageType == StageType.boss)
+        if (currentStage.stageType == StageType.normal || currentStage.stageType == StageType.boss)
         {
             // map 클리어
             QuestManager.Instance.AddQuestValue("stage");
@@ -598,15 +598,15 @@ public class PlayManager : MonoBehaviour
 
             GameManager.Instance.isTownStage = true;
         }
-        else if (currentStageStory.stageType == StageType.town || currentStageStory.stageType == StageType.tutorial)
+        else if (currentStage.stageType == StageType.town || currentStage.stageType == StageType.tutorial)
         {
             // Leaving a town or tutorial reads the battle stage parked by the previous clear, then
             // resets the holder to -99 so a stale value is not reused.
-            int nextTownStageNumber = GameManager.Instance.nextBattleStageNumber;
-            GameManager.Instance.currentStageNumber = nextTownStageNumber;
+            int nextStageNumber = GameManager.Instance.nextBattleStageNumber;
+            GameManager.Instance.currentStageNumber = nextStageNumber;
             GameManager.Instance.nextBattleStageNumber = -99; // 초기화
 
-            StageModel stageData = RepositoryManager.Instance.stageDictionary[nextTownStageNumber];
+            StageModel stageData = RepositoryManager.Instance.stageDictionary[nextStageNumber];
             ThemeInfo themeInfo = RepositoryManager.Instance.themeDictionary[stageData.theme];
             pum.SetTriggerFader("fadeout", themeInfo.themeColor);
             GameManager.Instance.isTownStage = false;
@@ -678,12 +678,12 @@ public class PlayManager : MonoBehaviour
 
         // Guarded so the save is removed and the tombstone spawned only once per scene, however
         // many times death is reported.
-        if (!gameOverExcuted)
+        if (!gameOverExecuted)
         {
             // Deleting the save on death means a lost run cannot be continued.
             SaveManager.Instance.RemoveSave();
 
-            gameOverExcuted = true;
+            gameOverExecuted = true;
 
             SoundManager.Instance.Play("gameover");
             prm.player.animator.SetTrigger("dead");
@@ -791,23 +791,23 @@ public class PlayManager : MonoBehaviour
         if (stageData.stageType == StageType.tutorial)
             return;
 
-        SaveData req = new SaveData();
+        SaveData saveData = new SaveData();
 
         // 기본 정보
-        req.seed = GameManager.Instance.currentSeed;
-        req.gameDifficulty = GameManager.Instance.GetGameDifficulty();
-        req.stageNumber = GameManager.Instance.currentStageNumber;
-        req.nextStageNumber = GameManager.Instance.nextBattleStageNumber;
-        req.characterId = GameManager.Instance.selectedCharacterId;
-        req.startingHealth = prm.player.startingHealth;
-        req.health = prm.player.health;
-        req.isRevived = GameManager.Instance.isPlayerRevived;
-        req.playerMapNode = prm.player.mapNode;
-        req.equipmentSlots = prm.equipmentSlots;
-        req.materialSlots = prm.materialSlots;
-        req.instantSlots = prm.instantSlots;
-        req.questId = QuestManager.Instance.questId;
-        req.questValue = QuestManager.Instance.questValue;
+        saveData.seed = GameManager.Instance.currentSeed;
+        saveData.gameDifficulty = GameManager.Instance.GetGameDifficulty();
+        saveData.stageNumber = GameManager.Instance.currentStageNumber;
+        saveData.nextStageNumber = GameManager.Instance.nextBattleStageNumber;
+        saveData.characterId = GameManager.Instance.selectedCharacterId;
+        saveData.startingHealth = prm.player.startingHealth;
+        saveData.health = prm.player.health;
+        saveData.isRevived = GameManager.Instance.isPlayerRevived;
+        saveData.playerMapNode = prm.player.mapNode;
+        saveData.equipmentSlots = prm.equipmentSlots;
+        saveData.materialSlots = prm.materialSlots;
+        saveData.instantSlots = prm.instantSlots;
+        saveData.questId = QuestManager.Instance.questId;
+        saveData.questValue = QuestManager.Instance.questValue;
 
         // 스폰된 정보
         List<SaveEnemyData> enemyData = new List<SaveEnemyData>();
@@ -819,7 +819,7 @@ public class PlayManager : MonoBehaviour
             enemyData.Add(new SaveEnemyData(enemy.mapNode, enemy.direction, enemy.data.enemyId, enemy.health, enemy.isBoss));
         }
 
-        req.enemyData = enemyData;
+        saveData.enemyData = enemyData;
 
         List<int> doorInstance = new List<int>();
         List<SaveObjectData> objectData = new List<SaveObjectData>();
@@ -934,14 +934,14 @@ public class PlayManager : MonoBehaviour
             }
         }
 
-        req.objectData = objectData;
+        saveData.objectData = objectData;
 
         // Map objects are stored alongside the spawned object list, and Awake writes them back
         // onto the map when continuing.
-        req.objects = mm.map.objects;
-        req.scoreData = ScoreManager.Instance.scoreData;
+        saveData.objects = mm.map.objects;
+        saveData.scoreData = ScoreManager.Instance.scoreData;
 
-        SaveManager.Instance.Save(req);
+        SaveManager.Instance.Save(saveData);
     }
 
     private void OnApplicationFocus(bool hasFocus)

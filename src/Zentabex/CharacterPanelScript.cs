@@ -84,10 +84,10 @@ namespace Zentabex
             }
         }
 
-        void WhatchVideoAndUseCharacter()
+        void WatchVideoAndUseCharacter()
         {
             ShowOptions options = new ShowOptions();
-            options.resultCallback = WhatchVideoAndUseSpecialCharacterCallback;
+            options.resultCallback = WatchVideoAndUseSpecialCharacterCallback;
             AdsManager.Instance.ShowAd(options, "startWithSpecialCharacter");
         }
 
@@ -95,7 +95,7 @@ namespace Zentabex
         /// Finished and Failed both grant three potions and three bombs and commit the selection.
         /// Skipped leaves the selection uncommitted and the panel open.
         /// </summary>
-        void WhatchVideoAndUseSpecialCharacterCallback(ShowResult result) 
+        void WatchVideoAndUseSpecialCharacterCallback(ShowResult result) 
         {
             switch (result) 
             {
@@ -192,9 +192,9 @@ namespace Zentabex
             // First, destroy all child
             DestroyChildGameObject(container);
             // OrderBy is stable, so characters with equal order keep their repository order.
-            CharacterModel[] arr = characterList.OrderBy(a => a.order).ToArray();
+            CharacterModel[] sortedCharacters = characterList.OrderBy(a => a.order).ToArray();
             // And make character list
-            for (int i = 0 ; i < arr.Length ; i++)
+            for (int i = 0 ; i < sortedCharacters.Length ; i++)
             {
                 // Instantiate slot
                 Transform t = Instantiate(characterSlotPrefab, Vector3.zero, Quaternion.identity);
@@ -206,12 +206,12 @@ namespace Zentabex
 
                 // Setup
                 CharacterSlotScript slot = t.GetComponent<CharacterSlotScript>();
-                slot.Init(this, arr[i]);
+                slot.Init(this, sortedCharacters[i]);
                 characterSlotList.Add(slot);
 
                 // Only the slot matching the stored id is preselected. If none matches, no slot is
                 // focused and the info area keeps its previous contents.
-                if(arr[i].characterId.Equals(GameManager.Instance.selectedCharacterId))
+                if(sortedCharacters[i].characterId.Equals(GameManager.Instance.selectedCharacterId))
                 {
                     slot.SetSlotFocus(true);
                     SelectCharacterSlot(slot);

@@ -28,7 +28,7 @@ namespace Zentabex
         //콤보
         float decisionTime;
         [Header("Combo")]
-        float decisonStep =  3.0f;
+        float decisionStep =  3.0f;
         bool isCombo;
         bool isComboing;
         int comboCount;
@@ -122,7 +122,7 @@ namespace Zentabex
                 comboCount++;
                 // Each kill restarts the window from now, so kills less than 3 s apart keep one
                 // combo going.
-                decisionTime = Time.realtimeSinceStartup + decisonStep;
+                decisionTime = Time.realtimeSinceStartup + decisionStep;
                 pm.AddScore(1, ScoreType.kill);
             } 
         }
@@ -373,10 +373,10 @@ namespace Zentabex
         {
             if (target.x < origin.x)
             {
-                int tempX = Mathf.Abs(target.x - origin.x);
-                int tempY = Mathf.Abs(target.y - origin.y);
+                int distanceX = Mathf.Abs(target.x - origin.x);
+                int distanceY = Mathf.Abs(target.y - origin.y);
 
-                if (tempX > tempY)
+                if (distanceX > distanceY)
                 {
                     return Direction.Left;
                 }
@@ -394,10 +394,10 @@ namespace Zentabex
 
             else
             {
-                int tempX = Mathf.Abs(target.x - origin.x);
-                int tempY = Mathf.Abs(target.y - origin.y);
+                int distanceX = Mathf.Abs(target.x - origin.x);
+                int distanceY = Mathf.Abs(target.y - origin.y);
 
-                if (tempX > tempY)
+                if (distanceX > distanceY)
                 {
                     return Direction.Right;
                 }
@@ -476,10 +476,10 @@ namespace Zentabex
         {
             // History stores the highest difficulty value the enemy was met at, and 0 means never.
             // Unlocking and sound happen only when that value rises.
-            int val = RepositoryManager.Instance.GetEnemyHistory(enemyId);
+            int recordedDifficulty = RepositoryManager.Instance.GetEnemyHistory(enemyId);
             int gameDifficulty = (int)GameManager.Instance.GetGameDifficulty();
 
-            if(val == 0)
+            if(recordedDifficulty == 0)
             {
                 RepositoryManager.Instance.SetEnemyHistory(enemyId, gameDifficulty);
                 pm.pum.UnlockEnemy(enemyId, gameDifficulty);
@@ -487,7 +487,7 @@ namespace Zentabex
             }
             else
             {
-                if (gameDifficulty > val)
+                if (gameDifficulty > recordedDifficulty)
                 {
                     RepositoryManager.Instance.SetEnemyHistory(enemyId, gameDifficulty);
                     pm.pum.UnlockEnemy(enemyId, gameDifficulty);

@@ -30,7 +30,7 @@ namespace Zentabex
         }
 
         //테두리 표시 및 숨기기
-        public void SetLanguagetButtonBorder(bool value)
+        public void SetLanguageButtonBorder(bool value)
         {
             borderImage.enabled = value;
         }

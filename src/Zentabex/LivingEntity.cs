@@ -36,9 +36,9 @@ namespace Zentabex
 
         /// <summary>
         /// direction changes at once; the body turns the short way over duration (at once when
-        /// isAnimate is false). OnCharacterRotateComplete follows when excuteCallback is true.
+        /// isAnimate is false). OnCharacterRotateComplete follows when executeCallback is true.
         /// </summary>
-        public void RotateBody(Direction _direction, float duration, bool isAnimate, bool excuteCallback)
+        public void RotateBody(Direction _direction, float duration, bool isAnimate, bool executeCallback)
         {
             direction = _direction;
 
@@ -46,10 +46,10 @@ namespace Zentabex
             {
                 StopCoroutine(rotateCoroutine);
             }
-            rotateCoroutine = StartCoroutine(RotateBodyCo(GetYaw(_direction), isAnimate ? duration : 0f, excuteCallback));
+            rotateCoroutine = StartCoroutine(RotateBodyCo(GetYaw(_direction), isAnimate ? duration : 0f, executeCallback));
         }
 
-        private IEnumerator RotateBodyCo(float targetYaw, float duration, bool excuteCallback)
+        private IEnumerator RotateBodyCo(float targetYaw, float duration, bool executeCallback)
         {
             isCharacterRotating = true;
 
@@ -70,7 +70,7 @@ namespace Zentabex
             body.rotation = Quaternion.Euler(0f, bodyYaw, 0f);
             isCharacterRotating = false;
 
-            if (excuteCallback)
+            if (executeCallback)
             {
                 OnCharacterRotateComplete();
             }
@@ -99,7 +99,7 @@ namespace Zentabex
         /// cell still takes moveDuration and calls back. A running move is only replaced when
         /// force is true. isJump is unused.
         /// </summary>
-        public void MoveCharacter(int x, int y, bool force, bool isJump, bool excuteCallback)
+        public void MoveCharacter(int x, int y, bool force, bool isJump, bool executeCallback)
         {
             if (isCharacterMoving && !force)
             {
@@ -112,10 +112,10 @@ namespace Zentabex
             }
 
             mapNode = new MapNode(x, y);
-            moveCoroutine = StartCoroutine(MoveCharacterCo(pm.mm.GetPositionFromMapNode(mapNode), excuteCallback));
+            moveCoroutine = StartCoroutine(MoveCharacterCo(pm.mm.GetPositionFromMapNode(mapNode), executeCallback));
         }
 
-        private IEnumerator MoveCharacterCo(Vector3 targetPosition, bool excuteCallback)
+        private IEnumerator MoveCharacterCo(Vector3 targetPosition, bool executeCallback)
         {
             isCharacterMoving = true;
 
@@ -131,7 +131,7 @@ namespace Zentabex
 
             isCharacterMoving = false;
 
-            if (excuteCallback)
+            if (executeCallback)
             {
                 OnCharacterMoveComplete();
             }

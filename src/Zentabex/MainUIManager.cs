@@ -629,7 +629,7 @@ namespace Zentabex
             {
                 // Only the button whose language matches the stored one gets the border. All the
                 // others have it cleared.
-                langButtons[i].SetLanguagetButtonBorder(langButtons[i].languageType == currentLanguageType);
+                langButtons[i].SetLanguageButtonBorder(langButtons[i].languageType == currentLanguageType);
             }
         }
 

@@ -245,7 +245,7 @@ namespace Zentabex
                 }
             }
 
-            pm.om.UpdageCraftItemMessage();
+            pm.om.UpdateCraftItemMessage();
         }
 
         /// <summary>
@@ -302,7 +302,7 @@ namespace Zentabex
                 }
             }
 
-            pm.om.UpdageCraftItemMessage();
+            pm.om.UpdateCraftItemMessage();
         }
         #endregion
     }

@@ -213,7 +213,7 @@ namespace Zentabex
         /// Each craft item on the field shows its name and price, the price green when the coins
         /// are enough and red when short.
         /// </summary>
-        public void UpdageCraftItemMessage()
+        public void UpdateCraftItemMessage()
         {
             int coin = ScoreManager.Instance.GetCoinBalance();
 

@@ -524,22 +524,22 @@ namespace Zentabex
 
         public HealthHUD MakeHealthHUD(Transform target, int startingHealth, Vector3 offset, bool isBoss)
         {
-            HealthHUD temp = Instantiate(healthHUD);
-            temp.transform.SetParent(target.transform);
-            temp.transform.localScale = Vector3.one;
-            temp.transform.localPosition = offset;
-            temp.Init(target, startingHealth, isBoss);
-            return temp;
+            HealthHUD hud = Instantiate(healthHUD);
+            hud.transform.SetParent(target.transform);
+            hud.transform.localScale = Vector3.one;
+            hud.transform.localPosition = offset;
+            hud.Init(target, startingHealth, isBoss);
+            return hud;
         }
 
         public MessageHUD MakeMessageHUD(Transform target, string title, string message, Vector3 offset, bool isAlwaysOn)
         {
-            MessageHUD temp = Instantiate(messageHUD);
-            temp.transform.SetParent(target.transform);
-            temp.transform.localScale = Vector3.one;
-            temp.transform.localPosition = offset;
-            temp.Init(target, title, message, isAlwaysOn);
-            return temp;
+            MessageHUD hud = Instantiate(messageHUD);
+            hud.transform.SetParent(target.transform);
+            hud.transform.localScale = Vector3.one;
+            hud.transform.localPosition = offset;
+            hud.Init(target, title, message, isAlwaysOn);
+            return hud;
         }
 
         /// <summary>
@@ -549,10 +549,10 @@ namespace Zentabex
         {
             if (!pm.prm.isPlayerDead)
             {
-                CanvasMessageHudScript temp = Instantiate(canvasMessageHUD);
-                temp.transform.SetParent(hudContainer);
-                temp.transform.localScale = Vector3.one;
-                temp.Init(target, message, color, localOffset);
+                CanvasMessageHudScript hud = Instantiate(canvasMessageHUD);
+                hud.transform.SetParent(hudContainer);
+                hud.transform.localScale = Vector3.one;
+                hud.Init(target, message, color, localOffset);
             }
         }
 
@@ -651,15 +651,15 @@ namespace Zentabex
                 }
                 else if (itemData.itemType == ItemType.shield)
                 {
-                    ShieldModel ShieldData = (ShieldModel)itemData;
-                    description += LanguageManager.Instance.GetTranslate("ui_defense") + " <color=#CE3E3E>" + ShieldData.stats.defense + "</color>\n";
-                    if (ShieldData.stats.hp > 0)
+                    ShieldModel shieldData = (ShieldModel)itemData;
+                    description += LanguageManager.Instance.GetTranslate("ui_defense") + " <color=#CE3E3E>" + shieldData.stats.defense + "</color>\n";
+                    if (shieldData.stats.hp > 0)
                     {
-                        description += LanguageManager.Instance.GetTranslate("ui_hp") + " <color=#CE3E3E>" + ShieldData.stats.hp + "</color>\n";
+                        description += LanguageManager.Instance.GetTranslate("ui_hp") + " <color=#CE3E3E>" + shieldData.stats.hp + "</color>\n";
                     }
-                    if (ShieldData.stats.attack > 0)
+                    if (shieldData.stats.attack > 0)
                     {
-                        description += LanguageManager.Instance.GetTranslate("ui_attack") + " <color=#fff>" + ShieldData.stats.attack + "</color>\n";
+                        description += LanguageManager.Instance.GetTranslate("ui_attack") + " <color=#fff>" + shieldData.stats.attack + "</color>\n";
                     }
                 }
                 else if (itemData.itemType == ItemType.helmet)
@@ -715,34 +715,34 @@ namespace Zentabex
         {
             for (int i = 0; i < this.equipSlots.Count; i++)
             {
-                Slot _instSlot = pm.prm.equipmentSlots[i];
-                if (_instSlot.itemType != ItemType.none)
+                Slot slot = pm.prm.equipmentSlots[i];
+                if (slot.itemType != ItemType.none)
                 {
-                    equipSlots[i].SetItemImage(_instSlot.itemId);
-                    equipSlots[i].SetSlotComponent(_instSlot.itemType, _instSlot.durability, _instSlot.quantity);
+                    equipSlots[i].SetItemImage(slot.itemId);
+                    equipSlots[i].SetSlotComponent(slot.itemType, slot.durability, slot.quantity);
                     equipSlots[i].UpdateDurabilitySlider();
                 }
             }
 
             for (int i = 0; i < this.materialSlots.Count; i++)
             {
-                Slot _instSlot = pm.prm.materialSlots[i];
-                if (_instSlot.itemType != ItemType.none)
+                Slot slot = pm.prm.materialSlots[i];
+                if (slot.itemType != ItemType.none)
                 {
-                    materialSlots[i].SetItemImage(_instSlot.itemId);
-                    materialSlots[i].SetSlotComponent(_instSlot.itemType, _instSlot.durability, _instSlot.quantity);
-                    materialSlots[i].UpdateQuantityText(_instSlot);
+                    materialSlots[i].SetItemImage(slot.itemId);
+                    materialSlots[i].SetSlotComponent(slot.itemType, slot.durability, slot.quantity);
+                    materialSlots[i].UpdateQuantityText(slot);
                 }
             }
 
             for (int i = 0; i < this.instantSlots.Count; i++)
             {
-                Slot _instSlot = pm.prm.instantSlots[i];
-                if (_instSlot.itemType != ItemType.none)
+                Slot slot = pm.prm.instantSlots[i];
+                if (slot.itemType != ItemType.none)
                 {
-                    instantSlots[i].SetItemImage(_instSlot.itemId);
-                    instantSlots[i].SetSlotComponent(_instSlot.itemType, _instSlot.durability, _instSlot.quantity);
-                    instantSlots[i].UpdateQuantityText(_instSlot);
+                    instantSlots[i].SetItemImage(slot.itemId);
+                    instantSlots[i].SetSlotComponent(slot.itemType, slot.durability, slot.quantity);
+                    instantSlots[i].UpdateQuantityText(slot);
                 }
             }
         }
@@ -773,8 +773,8 @@ namespace Zentabex
                 continueWithCoinButton.interactable = false;
             }
 
-            int currentCoinBalance = pm.GetReviveCost();
-            reviveCostText.text = currentCoinBalance.ToString();
+            int reviveCost = pm.GetReviveCost();
+            reviveCostText.text = reviveCost.ToString();
         }
 
         /// <summary>
@@ -790,8 +790,8 @@ namespace Zentabex
                 heart.SetParent(reviveHeartContainer);
                 heart.localPosition = Vector2.zero;
                 heart.localScale = Vector2.one;
-                ReviveHeart h = heart.gameObject.GetComponent<ReviveHeart>();
-                h.Init(0.1f * i);
+                ReviveHeart reviveHeart = heart.gameObject.GetComponent<ReviveHeart>();
+                reviveHeart.Init(0.1f * i);
             }
         }
 
@@ -987,7 +987,7 @@ namespace Zentabex
             Debug.Log("PUM.ContinueGame()");
 
             ShowOptions options = new ShowOptions();
-            options.resultCallback = ContinuGameCallBack;
+            options.resultCallback = ContinueGameCallBack;
 
             pm.isAdRunning = true;
             AdsManager.Instance.ShowAd(options, "reviveWithAd");
@@ -1008,7 +1008,7 @@ namespace Zentabex
         /// Finished and Failed both revive, so the player is not stuck on a failed ad; Skipped does
         /// nothing and leaves the countdown running. isAdRunning is cleared only on Finished.
         /// </summary>
-        private void ContinuGameCallBack(ShowResult result)
+        private void ContinueGameCallBack(ShowResult result)
         {
             switch (result)
             {

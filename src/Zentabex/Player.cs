@@ -814,13 +814,13 @@ namespace Zentabex
             }
         }
 
-        public void MovePlayer(MapNode beforeMapNode, MapNode afterMapNode, bool force, bool excuteCallback)
+        public void MovePlayer(MapNode beforeMapNode, MapNode afterMapNode, bool force, bool executeCallback)
         {
             // The attack grid is hidden during movement and shown again in
             // OnCharacterMoveComplete, at the new position and facing.
             pm.prm.SetAttackGridActive(false);
             SetAnimatorTrigger("move", true);
-            MoveCharacter(afterMapNode.x, afterMapNode.y, force, false, excuteCallback);
+            MoveCharacter(afterMapNode.x, afterMapNode.y, force, false, executeCallback);
 
             // The pickup check waits moveDuration inside CheckItemGetCo, so items are collected
             // only once the move has visually finished.
@@ -873,7 +873,7 @@ namespace Zentabex
             // moment is what gets picked up.
             yield return new WaitForSeconds(moveDuration);
             List<GameObject> objects = pm.om.GetObjectsFromDic(new MapNode(_x, _y));
-            List<ObjectProperty> addItem = new List<ObjectProperty>();
+            List<ObjectProperty> droppedItems = new List<ObjectProperty>();
 
             if (objects != null)
             {
@@ -901,7 +901,7 @@ namespace Zentabex
                                 ObjectProperty objectProperty = new ObjectProperty();
                                 objectProperty.objectId = weapon.itemId;
                                 objectProperty.durability = pm.prm.weaponSlot.durability;
-                                addItem.Add(objectProperty);
+                                droppedItems.Add(objectProperty);
                             }
 
                             else if (fieldItem.itemType == ItemType.tool && this.tool.toolType != ToolType.hand)
@@ -914,7 +914,7 @@ namespace Zentabex
                                 ObjectProperty objectProperty = new ObjectProperty();
                                 objectProperty.objectId = tool.itemId;
                                 objectProperty.durability = pm.prm.toolSlot.durability;
-                                addItem.Add(objectProperty);
+                                droppedItems.Add(objectProperty);
                             }
 
                             else if (fieldItem.itemType == ItemType.armor && !this.armor.itemId.Equals("body"))
@@ -927,7 +927,7 @@ namespace Zentabex
                                 ObjectProperty objectProperty = new ObjectProperty();
                                 objectProperty.objectId = armor.itemId;
                                 objectProperty.durability = pm.prm.armorSlot.durability;
-                                addItem.Add(objectProperty);
+                                droppedItems.Add(objectProperty);
                             }
 
                             else if (fieldItem.itemType == ItemType.shield && !this.shield.itemId.Equals("lefthand"))
@@ -941,7 +941,7 @@ namespace Zentabex
                                 ObjectProperty objectProperty = new ObjectProperty();
                                 objectProperty.objectId = shield.itemId;
                                 objectProperty.durability = pm.prm.shieldSlot.durability;
-                                addItem.Add(objectProperty);
+                                droppedItems.Add(objectProperty);
                             }
 
                             else if (fieldItem.itemType == ItemType.helmet && !this.helmet.itemId.Equals("head"))
@@ -954,7 +954,7 @@ namespace Zentabex
                                 ObjectProperty objectProperty = new ObjectProperty();
                                 objectProperty.objectId = helmet.itemId;
                                 objectProperty.durability = pm.prm.helmetSlot.durability;
-                                addItem.Add(objectProperty);
+                                droppedItems.Add(objectProperty);
                             }
 
                             // The item is removed from the field only when GiveItemToPlayer
@@ -1073,7 +1073,7 @@ namespace Zentabex
                                     ObjectProperty objectProperty = new ObjectProperty();
                                     objectProperty.objectId = weapon.itemId;
                                     objectProperty.durability = pm.prm.weaponSlot.durability;
-                                    addItem.Add(objectProperty);
+                                    droppedItems.Add(objectProperty);
                                 }
 
                                 else if (fieldItem.itemType == ItemType.tool && this.tool.toolType != ToolType.hand)
@@ -1081,7 +1081,7 @@ namespace Zentabex
                                     ObjectProperty objectProperty = new ObjectProperty();
                                     objectProperty.objectId = tool.itemId;
                                     objectProperty.durability = pm.prm.toolSlot.durability;
-                                    addItem.Add(objectProperty);
+                                    droppedItems.Add(objectProperty);
                                 }
 
                                 else if (fieldItem.itemType == ItemType.armor && !this.armor.itemId.Equals("body"))
@@ -1089,7 +1089,7 @@ namespace Zentabex
                                     ObjectProperty objectProperty = new ObjectProperty();
                                     objectProperty.objectId = armor.itemId;
                                     objectProperty.durability = pm.prm.armorSlot.durability;
-                                    addItem.Add(objectProperty);
+                                    droppedItems.Add(objectProperty);
                                 }
 
                                 else if (fieldItem.itemType == ItemType.shield && !this.shield.itemId.Equals("lefthand"))
@@ -1097,7 +1097,7 @@ namespace Zentabex
                                     ObjectProperty objectProperty = new ObjectProperty();
                                     objectProperty.objectId = shield.itemId;
                                     objectProperty.durability = pm.prm.shieldSlot.durability;
-                                    addItem.Add(objectProperty);
+                                    droppedItems.Add(objectProperty);
                                 }
 
                                 else if (fieldItem.itemType == ItemType.helmet && !this.helmet.itemId.Equals("head"))
@@ -1105,7 +1105,7 @@ namespace Zentabex
                                     ObjectProperty objectProperty = new ObjectProperty();
                                     objectProperty.objectId = helmet.itemId;
                                     objectProperty.durability = pm.prm.helmetSlot.durability;
-                                    addItem.Add(objectProperty);
+                                    droppedItems.Add(objectProperty);
                                 }
 
                                 if (pm.prm.GiveItemToPlayer(new ItemModel(fieldItem.itemType, fieldItem.itemId, fieldItem.itemName, fieldItem.itemDesc, fieldItem.quantity, fieldItem.value), fieldItem.durability, fieldItem.quantity))
@@ -1119,7 +1119,7 @@ namespace Zentabex
                                     pm.pum.MakeCanvasMessageHud(transform, "+" + fieldItem.quantity + " " + LanguageManager.Instance.GetTranslate(fieldItem.itemId), Color.black, Vector3.zero);
                                 }
 
-                                pm.om.UpdageCraftItemMessage();
+                                pm.om.UpdateCraftItemMessage();
                             }
                             else
                             {
@@ -1170,13 +1170,13 @@ namespace Zentabex
 
             // Replaced gear is spawned only after the loop, so the dropped items are not
             // themselves scanned as pickups on this pass.
-            if (addItem.Count > 0)
+            if (droppedItems.Count > 0)
             {
-                for (int i = 0; i < addItem.Count; i++)
+                for (int i = 0; i < droppedItems.Count; i++)
                 {
                     // Replaced gear drops on the player's current node. After a pushback, that is
                     // the node the player was pushed to.
-                    pm.om.SpawnObject(mapNode, MapObjectType.item, addItem[i], addItem[i].durability, 1, false);
+                    pm.om.SpawnObject(mapNode, MapObjectType.item, droppedItems[i], droppedItems[i].durability, 1, false);
                 }
             }
         }
@@ -2037,8 +2037,7 @@ namespace Zentabex
         private void CheckStageEvent(Map map)
         {
             // Try to find stageEvent
-            MapNode positionFrontOfNPC = mapNode;
-            List<GameObject> objects = pm.om.GetObjectsFromDic(new MapNode(positionFrontOfNPC.x, positionFrontOfNPC.y));
+            List<GameObject> objects = pm.om.GetObjectsFromDic(new MapNode(mapNode.x, mapNode.y));
 
             if (objects != null)
             {

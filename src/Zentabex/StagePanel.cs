@@ -136,8 +136,8 @@ namespace Zentabex
 
 
             MakeStageList(gameDifficulty);
-            int st = PlayerPrefs.GetInt(startStagePref + ((int)GameManager.Instance.GetGameDifficulty()).ToString(), 1);
-            mam.mum.UpdateStageButton(GameManager.Instance.GetGameDifficulty(), st);
+            int startStageNumber = PlayerPrefs.GetInt(startStagePref + ((int)GameManager.Instance.GetGameDifficulty()).ToString(), 1);
+            mam.mum.UpdateStageButton(GameManager.Instance.GetGameDifficulty(), startStageNumber);
         }
 
         public void MakeStageList(GameDifficulty gameDifficulty)
@@ -154,15 +154,15 @@ namespace Zentabex
                 {
                     continue;
                 }
-                StageButton sb = Instantiate(stageButtonPrefab, Vector3.zero, Quaternion.identity);
-                sb.transform.SetParent(stageButtonWrapper);
-                sb.transform.localPosition = Vector2.zero;
-                sb.transform.localScale = Vector2.one;
+                StageButton stageButton = Instantiate(stageButtonPrefab, Vector3.zero, Quaternion.identity);
+                stageButton.transform.SetParent(stageButtonWrapper);
+                stageButton.transform.localPosition = Vector2.zero;
+                stageButton.transform.localScale = Vector2.one;
 
                 // A stage is selectable when its history is at least the difficulty number.
                 // Example: history 2 opens it on normal and nightmare but not on hell.
                 bool isStageComplete = RepositoryManager.Instance.GetStageHistory(stageList[i].stageNumber) >= (int)gameDifficulty;
-                sb.Init(this, gameDifficulty, stageList[i].stageNumber, (stageList[i].stageType == StageType.boss), isStageComplete, RepositoryManager.Instance.GetColor(stageList[i].theme.ToString()));
+                stageButton.Init(this, gameDifficulty, stageList[i].stageNumber, (stageList[i].stageType == StageType.boss), isStageComplete, RepositoryManager.Instance.GetColor(stageList[i].theme.ToString()));
             }
         }
 
