@@ -689,7 +689,7 @@ public class PlayManager : MonoBehaviour
             prm.player.animator.SetTrigger("dead");
             cc.GameOver();
             int randomIndex = UnityEngine.Random.Range(0, tombStones.Length);
-            Transform spawnedTombStone = Instantiate(tombStones[randomIndex], mm.GetPositionFromMapNode(prm.player.mapNode), Quaternion.identity);
+            Instantiate(tombStones[randomIndex], mm.GetPositionFromMapNode(prm.player.mapNode), Quaternion.identity);
         }
     }
 
@@ -737,7 +737,7 @@ public class PlayManager : MonoBehaviour
         // map bounds.
         cc.clamp = false;
 
-        Transform spawnedStatue = Instantiate(statue, mm.GetPositionFromMapNode(prm.player.mapNode), Quaternion.identity);
+        Instantiate(statue, mm.GetPositionFromMapNode(prm.player.mapNode), Quaternion.identity);
     }
 
 

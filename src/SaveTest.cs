@@ -102,8 +102,7 @@ public class SaveTest : MonoBehaviour
     public void AddNumber()
     {
         // The integer overload excludes the upper bound, so values are 0 to 99.
-        int value = UnityEngine.Random.Range(0, 100);
-        integerList.Add(value);
+        integerList.Add(UnityEngine.Random.Range(0, 100));
     }
 
     public void RemoveNumber()

@@ -282,10 +282,7 @@ namespace Zentabex
             {
                 for(int i = 0 ; i < player.heads.Length ; i++)
                 {
-                    Vector3 pos = player.heads[i].position;
-                    Quaternion rot = player.heads[i].rotation;                    
-                    
-                    Transform t = Instantiate(helmet, pos, rot);
+                    Transform t = Instantiate(helmet, player.heads[i].position, player.heads[i].rotation);
                     t.SetParent(player.heads[i]);
                     // Scale is set relative to the head after parenting.
                     t.localScale = Vector3.one;

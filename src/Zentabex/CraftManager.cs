@@ -52,8 +52,7 @@ namespace Zentabex
             List<string> itemIdList = RepositoryManager.Instance.itemValueDictionary[itemType][difficulty];
             // The upper bound is exclusive, so an empty list gives 0 and the index then throws.
             // This uses UnityEngine.Random, not the shared prng.
-            int rand = UnityEngine.Random.Range(0, itemIdList.Count);
-            return itemIdList[rand];
+            return itemIdList[UnityEngine.Random.Range(0, itemIdList.Count)];
         }
     }
 }

@@ -156,9 +156,7 @@ namespace Zentabex
         {
             // Spawns only where the terrain value is 8 or below. Otherwise the method does
             // nothing: no enemy is listed and the cell isn't marked.
-            bool condition = pm.mm.map.terrain[grid.x, grid.y] <= 8;
-
-            if (condition)
+            if (pm.mm.map.terrain[grid.x, grid.y] <= 8)
             {
                 Vector3 tempPosition = pm.mm.GetPositionFromMapNode(grid);
                 GameObject enemyPrefab = RepositoryManager.Instance.enemyPrefabDictionary[op.objectId];

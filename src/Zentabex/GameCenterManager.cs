@@ -164,8 +164,7 @@ namespace Zentabex
 
             // "PLAYGAMES_APP_ID-LEADERBOARD_MARCO" sends "LEADERBOARD_MARCO". Ids must contain a
             // dash, and a second dash would cut the name short.
-            string[] tempArr = leaderBoardId.Split('-');
-            KTGameCenter.SharedCenter().SubmitScore(value, tempArr[1]);
+            KTGameCenter.SharedCenter().SubmitScore(value, leaderBoardId.Split('-')[1]);
         }
 
         public void ShowLeaderBoard()
@@ -184,8 +183,7 @@ namespace Zentabex
         {
             Debug.Log("GameCenterManager.Achievement()");
             // Uses the same split rule as leaderboards, and progress is passed on as given.
-            string[] tempArr = achievementId.Split('-');
-            KTGameCenter.SharedCenter().SubmitAchievement(progress, tempArr[1], true);
+            KTGameCenter.SharedCenter().SubmitAchievement(progress, achievementId.Split('-')[1], true);
         }
     }
 

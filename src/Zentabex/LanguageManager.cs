@@ -131,8 +131,7 @@ namespace Zentabex
                 
                 // save translation 
                 
-                Translate data = new Translate(key, translation);
-                translateList.Add(data);
+                translateList.Add(new Translate(key, translation));
             }
             sqLiteQuery.Release();
             sqLiteDB.Close();
@@ -150,8 +149,7 @@ namespace Zentabex
         // get language pref
         public LanguageType GetLanguageTypeFromPref()
         {
-            string strLanguageType = PlayerPrefs.GetString(languageTypePrefKey, "english");
-            return (LanguageType)Enum.Parse(typeof(LanguageType), strLanguageType);
+            return (LanguageType)Enum.Parse(typeof(LanguageType), PlayerPrefs.GetString(languageTypePrefKey, "english"));
         }
         
 

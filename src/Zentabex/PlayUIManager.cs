@@ -291,8 +291,7 @@ namespace Zentabex
             });
 
 
-            bool isPaddingOn = GameManager.Instance.GetPaddingActive();
-            SetPaddingActive(isPaddingOn);
+            SetPaddingActive(GameManager.Instance.GetPaddingActive());
         }
 
         /// <summary>
@@ -436,8 +435,7 @@ namespace Zentabex
             // more wrap at 5.
             if (hearts.Count <= 5)
             {
-                int heartNum = Mathf.Clamp(hearts.Count, 2, 5);
-                heartGrid.constraintCount = heartNum;
+                heartGrid.constraintCount = Mathf.Clamp(hearts.Count, 2, 5);
             }
             else
             {
@@ -1154,8 +1152,7 @@ namespace Zentabex
             // Clears both texts first, so a message left by an earlier counter does not show under
             // the new numbers.
             SetCounterPanelTextAs("", "");
-            int countDuration = duration;
-            int remainCount = countDuration;
+            int remainCount = duration;
             if (duration > 0)
             {
                 while (remainCount > -1)

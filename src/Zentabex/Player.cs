@@ -76,8 +76,7 @@ namespace Zentabex
             {
                 // The sum is over armor, helmet and shield only. Each getter falls back to a
                 // default item when its slot is empty.
-                int totalDef = armor.stats.defense + helmet.stats.defense + shield.stats.defense;
-                return totalDef;
+                return armor.stats.defense + helmet.stats.defense + shield.stats.defense;
             }
         }
 
@@ -87,15 +86,12 @@ namespace Zentabex
             {
                 // startingHealth plus the hp of all five equipment pieces. The tool is counted
                 // here, unlike in buffedAttack.
-                int totalHealth =
-                    startingHealth +
+                return startingHealth +
                     weapon.stats.hp +
                     tool.stats.hp +
                     armor.stats.hp +
                     shield.stats.hp +
                     helmet.stats.hp;
-
-                return totalHealth;
             }
         }
 
@@ -104,13 +100,10 @@ namespace Zentabex
             get
             {
                 // The tool is not counted, so chopping and mining do not add to weapon attack.
-                int totalAttack =
-                    weapon.stats.attack +
+                return weapon.stats.attack +
                     armor.stats.attack +
                     shield.stats.attack +
                     helmet.stats.attack;
-
-                return totalAttack;
             }
         }
 
@@ -119,13 +112,10 @@ namespace Zentabex
             get
             {
                 // The weapon is not counted; efficiency comes from the tool and gear.
-                int totalEfficiency =
-                    tool.stats.efficiency +
+                return tool.stats.efficiency +
                     armor.stats.efficiency +
                     shield.stats.efficiency +
                     helmet.stats.efficiency;
-
-                return totalEfficiency;
             }
         }
         #endregion
@@ -262,8 +252,7 @@ namespace Zentabex
             if (weaponType == WeaponType.wand_burnt || weaponType == WeaponType.wand_bone || weaponType == WeaponType.wand_ghost)
             {
                 Projectile projectile = Instantiate(wandProjectile);
-                int totalAttackPower = buffedAttack;
-                projectile.Init(impactMapNode, direction, totalAttackPower, weapon.projectileRange,
+                projectile.Init(impactMapNode, direction, buffedAttack, weapon.projectileRange,
                     1.5f, true, false, attackMask, this.gameObject.tag);
             }
 
@@ -284,8 +273,7 @@ namespace Zentabex
 
         public void InstallBomb()
         {
-            Vector3 bombPosition = pm.mm.GetPositionFromMapNode(mapNode);
-            Bomb bomb = Instantiate(bombPrefab, bombPosition, Quaternion.identity);
+            Bomb bomb = Instantiate(bombPrefab, pm.mm.GetPositionFromMapNode(mapNode), Quaternion.identity);
             bomb.Init(mapNode);
         }
 
@@ -298,8 +286,7 @@ namespace Zentabex
                 // Its stats and attack are set from characterData, and its range is rebuilt.
                 if (pm.prm.weaponSlot.itemType == ItemType.weapon)
                 {
-                    WeaponModel weaponModel = (WeaponModel)pm.prm.weaponSlot.itemData;
-                    return weaponModel;
+                    return (WeaponModel)pm.prm.weaponSlot.itemData;
                 }
                 else
                 {
@@ -322,8 +309,7 @@ namespace Zentabex
             {
                 if (pm.prm.toolSlot.itemType == ItemType.tool)
                 {
-                    ToolModel toolModel = (ToolModel)pm.prm.toolSlot.itemData;
-                    return toolModel;
+                    return (ToolModel)pm.prm.toolSlot.itemData;
                 }
                 else
                 {
@@ -344,8 +330,7 @@ namespace Zentabex
             {
                 if (pm.prm.armorSlot.itemType == ItemType.armor)
                 {
-                    ArmorModel armorModel = (ArmorModel)pm.prm.armorSlot.itemData;
-                    return armorModel;
+                    return (ArmorModel)pm.prm.armorSlot.itemData;
                 }
                 else
                 {
@@ -365,8 +350,7 @@ namespace Zentabex
             {
                 if (pm.prm.shieldSlot.itemType == ItemType.shield)
                 {
-                    ShieldModel shieldModel = (ShieldModel)pm.prm.shieldSlot.itemData;
-                    return shieldModel;
+                    return (ShieldModel)pm.prm.shieldSlot.itemData;
                 }
                 else
                 {
@@ -383,8 +367,7 @@ namespace Zentabex
             {
                 if (pm.prm.helmetSlot.itemType == ItemType.helmet)
                 {
-                    HelmetModel helmetModel = (HelmetModel)pm.prm.helmetSlot.itemData;
-                    return helmetModel;
+                    return (HelmetModel)pm.prm.helmetSlot.itemData;
                 }
                 else
                 {
@@ -827,8 +810,7 @@ namespace Zentabex
             CheckItemGet(afterMapNode.x, afterMapNode.y);
 
             // 스테이지 데이터 받아오기
-            int currentStageNumber = GameManager.Instance.currentStageNumber;
-            StageModel stageData = RepositoryManager.Instance.GetStageData(currentStageNumber);
+            StageModel stageData = RepositoryManager.Instance.GetStageData(GameManager.Instance.currentStageNumber);
 
             // 맵 reset 결정
             int beforeSector = beforeMapNode.y / Map.sectorHeight;
@@ -1744,7 +1726,7 @@ namespace Zentabex
             // example, defense 27 gives (int)(27 / 54 * 50) = 25, which is a 25% block. Because
             // the roll is Random.Range(0, 100) < blockChance, defense 108 or more always blocks
             // and defense 0 never does.
-            int blockChance = (int)((float)buffedDefense / 54f * 50f);
+            int blockChance = (int)(buffedDefense / 54f * 50f);
             // Random.Range with int arguments excludes the upper bound, so the roll is 0 to 99 and
             // the chance is exactly blockChance percent.
             bool blockSuccess = Random.Range(0, 100) < blockChance ? true : false;

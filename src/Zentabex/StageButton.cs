@@ -39,7 +39,6 @@ namespace Zentabex
 
 
             // load
-            int difficulty = (int)GameManager.Instance.GetGameDifficulty();
             // The border marks the saved start stage for the difficulty passed in, not the game's
             // current difficulty. The key is startStagePref plus that number, for example
             // "startstage2". It falls back to stage 1.

@@ -62,9 +62,9 @@ namespace UnityEngine
         static Vector3 Corner(BoxCollider b, float sign)
         {
             Vector3 scale = b.transform.lossyScale;
-            Vector3 half = Vector3.Scale(b.size, new Vector3(System.Math.Abs(scale.x), System.Math.Abs(scale.y), System.Math.Abs(scale.z)));
+            Vector3 size = Vector3.Scale(b.size, new Vector3(System.Math.Abs(scale.x), System.Math.Abs(scale.y), System.Math.Abs(scale.z)));
             Vector3 c = b.transform.position + Vector3.Scale(b.center, scale);
-            return c + new Vector3(System.Math.Abs(half.x), System.Math.Abs(half.y), System.Math.Abs(half.z)) * sign;
+            return c + new Vector3(System.Math.Abs(size.x), System.Math.Abs(size.y), System.Math.Abs(size.z)) * sign;
         }
 
         static void SendTrigger(Collider self, Collider other)
