@@ -7,7 +7,6 @@ public class KTGameCenter
 {
     static KTGameCenter shared;
 
-    public bool authenticated;
     public readonly List<(string leaderboard, long score)> Scores = new List<(string leaderboard, long score)>();
     public readonly List<(string achievement, float progress)> Achievements = new List<(string achievement, float progress)>();
 
@@ -23,7 +22,6 @@ public class KTGameCenter
 
     public void Authenticate()
     {
-        authenticated = true;
         Debug.Log("KTGameCenter: signed in");
     }
 

@@ -46,8 +46,6 @@ namespace UnityEngine
         [SerializeField] Material shared;
         bool instanced;
 
-        public bool enabled = true;
-
         /// <summary>This renderer's own copy of its material, made on first access.</summary>
         public Material material
         {

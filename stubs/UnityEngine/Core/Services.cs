@@ -8,7 +8,6 @@ namespace UnityEngine
     /// <summary>Simulated time: the host advances frames of EngineHost.FrameTime.</summary>
     public static class Time
     {
-        public static float time => (float)EngineHost.time;
         public static float deltaTime => EngineHost.deltaTime;
         public static float fixedDeltaTime => 0.02f;
         public static float realtimeSinceStartup => (float)EngineHost.realtime;

@@ -48,8 +48,6 @@ namespace UnityEngine
 
         public int value;
 
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
     }

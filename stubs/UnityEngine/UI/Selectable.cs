@@ -19,7 +19,6 @@ namespace UnityEngine.UI
                     targetImage = GetComponent<Image>() ?? gameObject.AddComponent<Image>();
                 return targetImage;
             }
-            set { targetImage = value; }
         }
     }
 
