@@ -138,7 +138,7 @@ namespace Zentabex
         {
             // initialize prng
             // seed + current stage number
-            prng = new System.Random(GetStableHash(seed.ToString() + stageNumber.ToString()));
+            prng = new System.Random(GetStableHash(seed + stageNumber.ToString()));
         }
 
         // string.GetHashCode differs from process to process on .NET, so the same seed would give
