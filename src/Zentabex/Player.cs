@@ -755,8 +755,8 @@ namespace Zentabex
             else
             {
                 // A step is allowed only onto terrain below 9 whose object is empty, standable,
-                // an item or a craft item. The old cell is cleared and the new one is claimed before MovePlayer,
-                // so the grid already shows the move.
+                // an item or a craft item. The old cell is cleared and the new one is claimed
+                // before MovePlayer, so the grid already shows the move.
                 if (pm.mm.map.terrain[newPositionX, newPositionY] < 9 &&
                    (pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.empty ||
                    pm.mm.map.objects[newPositionX, newPositionY] == (int)MapObjectType.standable ||
